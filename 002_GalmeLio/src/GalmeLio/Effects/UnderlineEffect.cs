@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace GalmeLio.Effects
+{
+    public class UnderlineEffect : RoutingEffect
+    {
+        public UnderlineEffect() : base("GalmeLio." + nameof(UnderlineEffect))
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace GalmeLio.Extenssions
+{
+    public interface IBackNavigationListener
+    {
+        void BackNavigationHandler(Type fromViewModelType, object data);
+    }
+}

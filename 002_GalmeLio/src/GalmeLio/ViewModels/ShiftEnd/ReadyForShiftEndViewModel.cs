@@ -1,0 +1,8 @@
+namespace GalmeLio.ViewModels.ShiftEnd
+{
+    public enum BaseShiftType
+    {
+        ShiftStart,
+        ShiftEnd
+    }
+}

@@ -1,0 +1,8 @@
+namespace GalmeLio.ViewModels.Trips
+{
+    public enum ParamsSet
+    {
+        All,
+        CallOnly
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalmeLio.Views
+{
+    public enum DestinationPoint
+    {
+        Halt,
+        Airport,
+        Base
+    }
+}

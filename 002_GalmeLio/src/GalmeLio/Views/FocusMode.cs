@@ -1,0 +1,8 @@
+namespace GalmeLio.Views
+{
+    public enum FocusMode
+    {
+        Preview,
+        Navigation
+    }
+}

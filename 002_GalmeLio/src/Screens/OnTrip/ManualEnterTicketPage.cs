@@ -1,0 +1,14 @@
+using GalmeLio.ViewModels.OnTrip;
+using MvvmCross.Forms.Presenters.Attributes;
+
+namespace GalmeLio.Screens.OnTrip
+{
+    [MvxContentPagePresentation(Animated = false)]
+    public partial class ManualEnterTicketPage : BaseContentPage<ManualEnterTicketViewModel>
+    {
+        public ManualEnterTicketPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

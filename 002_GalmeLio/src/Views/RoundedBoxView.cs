@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace GalmeLio.Views
+{
+    public class RoundedBoxView : BoxView
+    {
+        public RoundedBoxView()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using GalmeLio.Core.Models;
+using GalmeLio.Core.Models.Base;
+using GalmeLio.Core.Models.Network;
+using GalmeLio.Core.Models.ShiftEnd;
+using GalmeLio.Core.Models.Sync;
+using GalmeLio.Core.Models.Trips;
+using GalmeLio.Core.Network.Trips.Abstraction;
+using System;
+using System.Threading.Tasks;
+
+namespace GalmeLio.Core.Services.Handlers
+{
+    public class ShiftEndRequestHandler : ISyncingUnitHandler
+    {
+        private readonly IShiftEndNetworkService networkService;
+
+        public ShiftEndRequestHandler(IShiftEndNetworkService networkService)
+        {
+            this.networkService = networkService;
+        }
+
+        public async Task<UnitSyncingStatus> HandleUnitAsync(IUnitData data)
+        {
+            IResult<object, ErrorNetworkResponse>  result = await networkService.ReportShiftEndAsync(data as ShiftEndRequest);
+
+            if (result.IsSuccessful)
+            {
+                return UnitSyncingStatus.Successful;
+            }
+
+            if (result.Status == NetworkReponseStatus.NoConnection || result.Status == NetworkReponseStatus.Unauthorized) return UnitSyncingStatus.Unsuccessfully;
+
+            return UnitSyncingStatus.Failed;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalmeLio.Core.Models.Authorization
+{
+    public enum PeriodStatus
+    {
+        ShiftStarted,
+        ReturnToBase,
+        ShiftEnded
+    }
+}

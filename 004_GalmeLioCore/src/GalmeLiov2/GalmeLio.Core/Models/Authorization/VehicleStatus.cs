@@ -1,0 +1,10 @@
+namespace GalmeLio.Core.Models.Authorization
+{
+    public enum VehicleStatus
+    {
+        Active,
+        OnHold,
+        InTrip,
+        DriverAssigned
+    }
+}

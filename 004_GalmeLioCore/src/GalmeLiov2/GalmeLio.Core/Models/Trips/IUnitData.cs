@@ -1,0 +1,7 @@
+namespace GalmeLio.Core.Models.Trips
+{
+    public interface IUnitData
+    {
+        string Id { get; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace GalmeLio.Core.Models.Trips
+{
+    public enum StopCompletionStatus
+    {
+        New,
+
+        Arrived,
+
+        Departed,
+
+        Cancelled
+    }
+}

@@ -1,0 +1,15 @@
+using GalmeLio.Core.Models.Authorization;
+using GalmeLio.Core.Models.Network;
+using System.Threading.Tasks;
+
+namespace GalmeLio.Core.Network.User.Abstraction
+{
+    public interface IUserNetworkService
+    {
+        Task<IResult<DriverProfile, ErrorNetworkResponse>> GetDriverProfile();
+
+        Task<IResult<CheckInInfo, ErrorNetworkResponse>> GetVehilceInfo();
+
+        Task<IResult<OpsZoneInfo, ErrorNetworkResponse>> GetOpsZoneInfo();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalmeLio.Core.Services.Platform.Abstraction
+{
+    public interface IDeviceService
+    {
+        void OpenSettings();
+    }
+}

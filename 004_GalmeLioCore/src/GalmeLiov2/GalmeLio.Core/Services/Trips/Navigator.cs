@@ -1,0 +1,9 @@
+namespace GalmeLio.Core.Services.Trips.Abstraction
+{
+    public enum Navigator
+    {
+        Waze,
+        TomTom,
+        Default
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalmeLio.Core.Settings.Base
+{
+    public interface IStorageItem
+    {
+        string Id { get; }
+    }
+}
