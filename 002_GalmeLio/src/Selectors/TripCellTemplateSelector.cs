@@ -9,7 +9,7 @@ namespace GalmeLio.Selectors
         public DataTemplate PastTripCellTemplate { get; set; }
 
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
-            => ((TripModel)item).Status.HasFlag(TripStatus.Done)
+            => ((TripModel)item).Status.HasFlag(TripStatus.Past)
                 ? PastTripCellTemplate
                 : FutureTripCellTemplate;
     }

@@ -183,7 +183,7 @@ namespace GalmeLio.ViewModels
             }
             else
             {
-                Analytics.TrackEvent(logOutResult.Status == NetworkReponseStatus.Offline ? Core.Constants.Analytics.Events.Logout_OF : Core.Constants.Analytics.Events.Logout_F);
+                Analytics.TrackEvent(logOutResult.Status == NetworkReponseStatus.NoConnection ? Core.Constants.Analytics.Events.Logout_OF : Core.Constants.Analytics.Events.Logout_F);
                 await Dialog.ShowDialogAsync(Warning, NoConnection, TryAgain, () => LogOutAsync(), null, () => { });
             }
         }

@@ -7,7 +7,9 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using Stubs;
 
 namespace Akavache
@@ -54,6 +56,24 @@ namespace Akavache
             public string Json { get; set; }
         }
 
+        /// <summary>Objects come back as they went in: with their runtime types and non-public setters.</summary>
+        class RoundTripResolver : DefaultContractResolver
+        {
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                if (!property.Writable && member is PropertyInfo info && info.GetSetMethod(true) != null)
+                    property.Writable = true;
+                return property;
+            }
+        }
+
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings
+        {
+            TypeNameHandling = TypeNameHandling.Auto,
+            ContractResolver = new RoundTripResolver()
+        };
+
         readonly string path;
         readonly Dictionary<string, Entry> entries;
 
@@ -78,14 +98,14 @@ namespace Akavache
         }
 
         public IObservable<Unit> InsertObject<T>(string key, T value) =>
-            Change(() => entries[key] = new Entry { Type = TypeName<T>(), Json = JsonConvert.SerializeObject(value) });
+            Change(() => entries[key] = new Entry { Type = TypeName<T>(), Json = JsonConvert.SerializeObject(value, typeof(T), settings) });
 
         public IObservable<T> GetObject<T>(string key)
         {
             lock (entries)
             {
                 return entries.TryGetValue(key, out var entry)
-                    ? Observable.Return(JsonConvert.DeserializeObject<T>(entry.Json))
+                    ? Observable.Return(JsonConvert.DeserializeObject<T>(entry.Json, settings))
                     : Observable.Throw<T>(new KeyNotFoundException(key));
             }
         }
@@ -95,7 +115,7 @@ namespace Akavache
             lock (entries)
             {
                 IDictionary<string, T> found = keys.Where(entries.ContainsKey)
-                    .ToDictionary(k => k, k => JsonConvert.DeserializeObject<T>(entries[k].Json));
+                    .ToDictionary(k => k, k => JsonConvert.DeserializeObject<T>(entries[k].Json, settings));
                 return Observable.Return(found);
             }
         }
@@ -105,7 +125,7 @@ namespace Akavache
             lock (entries)
             {
                 var all = entries.Values.Where(e => e.Type == TypeName<T>())
-                    .Select(e => JsonConvert.DeserializeObject<T>(e.Json)).ToList();
+                    .Select(e => JsonConvert.DeserializeObject<T>(e.Json, settings)).ToList();
                 return Observable.Return<IEnumerable<T>>(all);
             }
         }

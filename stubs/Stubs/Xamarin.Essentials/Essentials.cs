@@ -80,3 +80,12 @@ namespace Xamarin.Essentials
         }
     }
 }
+
+namespace Xamarin.Essentials
+{
+    public static class AppInfo
+    {
+        /// <summary>The app's version name; the Android host sets it from the app's manifest.</summary>
+        public static string VersionString { get; set; } = "1.0.0";
+    }
+}

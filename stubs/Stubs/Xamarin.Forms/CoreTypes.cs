@@ -42,3 +42,14 @@ namespace Xamarin.Forms.Xaml
         new T ProvideValue(IServiceProvider serviceProvider);
     }
 }
+
+namespace Xamarin.Forms
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ContentPropertyAttribute : Attribute
+    {
+        public ContentPropertyAttribute(string name) => Name = name;
+
+        public string Name { get; }
+    }
+}

@@ -8,7 +8,6 @@ using GalmeLio.Core.Constants;
 using GalmeLio.Core.Constants.Analytics;
 using GalmeLio.Core.Models.Trips;
 using GalmeLio.Core.Resources;
-using GalmeLio.Core.Services.Destinations.Abstraction;
 using GalmeLio.Core.Services.Trips.Abstraction;
 using GalmeLio.ViewModels.OnTrip;
 using GalmeLio.ViewModels.Popup;
@@ -107,7 +106,7 @@ namespace GalmeLio.ViewModels.Trips
         {
             
             return new CustomMapMarker(Guid.Empty, new Point(double.Parse(stop.StopLatitude, System.Globalization.CultureInfo.InvariantCulture), double.Parse(stop.StopLongitude, System.Globalization.CultureInfo.InvariantCulture)),
-                stop.BookingId.HasValue ? DestinationPoint.Passenger : DestinationPoint.Stop, false, (int) stop.StopNumber - (TripDetails.TripType == TripType.OutBound ? 1 : 0));
+                stop.BookingId.HasValue ? DestinationPoint.Halt : DestinationPoint.Airport, false, (int) stop.StopNumber - (TripDetails.TripType == TripType.D2G ? 1 : 0));
         }
 
         private Command departCommand;
@@ -140,7 +139,7 @@ namespace GalmeLio.ViewModels.Trips
 
         private async Task ReportDepartureAsync()
         {
-            if (!IsLastStop && !CanDepart && Bookings.Any(b=>b.BookingStatus == BookingStatus.OnTime))
+            if (!IsLastStop && !CanDepart && Bookings.Any(b=>b.BookingStatus == BookingStatus.Assigned))
             {
                 Analytics.TrackEvent(Events.ReportDeparture_F);
                 string leftTimeMsg = "";
@@ -159,10 +158,10 @@ namespace GalmeLio.ViewModels.Trips
                 if (t.BookingStatus != BookingStatus.Boarded)
                 {
                     Analytics.TrackEvent(Events.WithouBooking);
-                    t.BookingStatus = BookingStatus.Unboarded;
+                    t.BookingStatus = BookingStatus.NoShow;
                     var tripBooking = TripDetails.Bookings.FirstOrDefault(k => k.BookingId == t.BookingId);
                     if (tripBooking!= null)
-                        tripBooking.BookingStatus = BookingStatus.Unboarded;
+                        tripBooking.BookingStatus = BookingStatus.NoShow;
                 }
             });
             if (IsLastStop)
@@ -170,7 +169,7 @@ namespace GalmeLio.ViewModels.Trips
                 await CompleteTrip();
                 return;
             }
-            if (TripDetails.Bookings.All(b => b.BookingStatus == BookingStatus.Unboarded))
+            if (TripDetails.Bookings.All(b => b.BookingStatus == BookingStatus.NoShow))
             {
                 await Dialog.ShowDialogAsync("", string.Format(Localization.DepartWithoutPassengers, UnboardedPassengersCount), 
                     Localization.Confirm,
@@ -225,13 +224,13 @@ namespace GalmeLio.ViewModels.Trips
                 }
                 else
                 {
-                    if (departureResult.Status == Core.Models.Network.NetworkReponseStatus.Offline)
+                    if (departureResult.Status == Core.Models.Network.NetworkReponseStatus.NoConnection)
                         Analytics.TrackEvent(Events.ReportDeparture_OF);
                     else
                         Analytics.TrackEvent(Events.ReportDeparture_F);
                     await Dialog.ShowDialogAsync(
                     Localization.Warning,
-                    departureResult.Status == Core.Models.Network.NetworkReponseStatus.Offline ? Localization.NoConnection : departureResult.ErrorData.ErrorMessage,
+                    departureResult.Status == Core.Models.Network.NetworkReponseStatus.NoConnection ? Localization.NoConnection : departureResult.ErrorData.ErrorMessage,
                         Localization.TryAgain,
                         async ()=> await CompleteStop(),null, () => { });
                 }
@@ -247,12 +246,12 @@ namespace GalmeLio.ViewModels.Trips
             if (stopInfo != null)
             {
                 bookingsAreCompleted = stopInfo.Bookings.All(b =>
-                    (b.BookingStatus == BookingStatus.Stopped ||
+                    (b.BookingStatus == BookingStatus.Completed ||
                      b.BookingStatus == BookingStatus.Cancelled ||
-                     b.BookingStatus == BookingStatus.Unboarded));
+                     b.BookingStatus == BookingStatus.NoShow));
                 stopInfo.Bookings = stopInfo.Bookings.Select(b =>
                     { 
-                        if (b.BookingStatus == BookingStatus.Stopped)
+                        if (b.BookingStatus == BookingStatus.Completed)
                             b.BookingStatus = BookingStatus.Boarded;
                         return b;
                     }).ToList();
@@ -275,7 +274,7 @@ namespace GalmeLio.ViewModels.Trips
                 var pin = StopToPin(stopInfo.Stop);
                 Markers = new List<CustomMapMarker>{pin};
 
-                IsBoarding = TripDetails.TripType == TripType.OutBound && !IsLastStop || TripDetails.TripType == TripType.InBound && stopInfo?.StopNumber == 0;
+                IsBoarding = TripDetails.TripType == TripType.D2G && !IsLastStop || TripDetails.TripType == TripType.G2D && stopInfo?.StopNumber == 0;
                 await RaisePropertyChanged(() => UnboardedPassengersCount);
             }
         }
@@ -284,7 +283,7 @@ namespace GalmeLio.ViewModels.Trips
 
         private void SetTitle()
         {
-            if (TripDetails.TripType == TripType.OutBound)
+            if (TripDetails.TripType == TripType.D2G)
             {
                 Title = IsLastStop ? Localization.DropOffTitle : string.Format(Localization.BoardingTitleFormat, stopInfo.StopNumber + 1, stopInfo.StopsCount - 1);
             }

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 
 namespace GalmeLio.Core.Services.User
 {
+    using Localization = GalmeLio.Core.Resources.Localization;
     public class UserService : IUserService
     {
         private readonly IUserNetworkService userNetworkService;

@@ -40,13 +40,13 @@ namespace GalmeLio
             var result = await userNetworkService.GetVehilceInfo();
             if (result.Status == NetworkReponseStatus.NoConnection)
                 return false;
-            if (result.Status != NetworkReponseStatus.SuccessResult && result.Data?.Status != VehicleStatus.Assigned)
+            if (result.Status != NetworkReponseStatus.Success && result.Data?.Status != VehicleStatus.DriverAssigned)
             {
                 var transitInfo = (await transitInfotorage.GetAllAsync()).FirstOrDefault();
                 if (transitInfo == null)
                     return false;
                 var tripStatusResult = await onTripNetworkService.GetTripStatusAsync(transitInfo.TripId.ToString());
-                if (tripStatusResult.Status == NetworkReponseStatus.NoConnection || tripStatusResult.Data?.Status == TripCompletionStatus.Inprogress)
+                if (tripStatusResult.Status == NetworkReponseStatus.NoConnection || tripStatusResult.Data?.Status == TripCompletionStatus.InProcess)
                     return false;
                 if (tripStatusResult.Data?.Status != TripCompletionStatus.RouteSkipped)
                 {
@@ -63,7 +63,7 @@ namespace GalmeLio
                 await Mvx.IoCProvider.Resolve<IAuthService>().LogOutAsync();
 
                 var data = new FullScreenDialogData("Problem_cancel",
-                    result.Status == NetworkReponseStatus.SuccessResult ? Localization.VehicleUnassignedByOperatorLogout : Localization.TripCanceledByOperatorLogout,
+                    result.Status == NetworkReponseStatus.Success ? Localization.VehicleUnassignedByOperatorLogout : Localization.TripCanceledByOperatorLogout,
                     Localization.LogOut.ToUpper(),
                     async () =>
                     {

@@ -156,7 +156,7 @@ namespace GalmeLio.ViewModels.Login
             }
             else
             {
-                if (loginResult.Status == NetworkReponseStatus.Forbidden)
+                if (loginResult.Status == NetworkReponseStatus.NoConnection)
                     Analytics.TrackEvent(Events.Login_OF);
                 else
                     Analytics.TrackEvent(Events.Login_F);

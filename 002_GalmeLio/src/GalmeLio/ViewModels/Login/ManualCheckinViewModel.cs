@@ -5,8 +5,6 @@ using GalmeLio.Core.Services.Beacon;
 using GalmeLio.Core.Services.User.Abstraction;
 using GalmeLio.Core.Settings;
 using GalmeLio.Core.Settings.Application.User.Abstraction;
-using GalmeLio.Core.ViewModels.Driver.Login;
-using GalmeLio.Core.ViewModels.Driver.Shift;
 using GalmeLio.ViewModels.Trips;
 using Microsoft.AppCenter.Analytics;
 using MvvmCross.Commands;
@@ -80,7 +78,7 @@ namespace GalmeLio.ViewModels.Login
                 userSettings.LicensePlate = checkInResult.Data.LicensePlate;
                 beaconService.EnableBeaconAsync().Forget();
             }
-            else if (checkInResult.Status == Core.Models.Network.NetworkReponseStatus.Forbidden)
+            else if (checkInResult.Status == Core.Models.Network.NetworkReponseStatus.NoConnection)
             {
                 Analytics.TrackEvent(Events.DriverCheckinManual_OF);
                 await Dialog.ShowDialogAsync(Core.Resources.Localization.Warning, checkInResult.ErrorData.ErrorMessage, Core.Resources.Localization.TryAgain, async () => await CheckInAsync(shuttleNumber));

@@ -1,6 +1,5 @@
 using GalmeLio.Core.Models.Authorization;
 using GalmeLio.Core.Resources;
-using GalmeLio.Core.Response.Trip;
 using GalmeLio.Core.Services.Trips.Abstraction;
 using GalmeLio.ViewModels.Trips;
 using MvvmCross.ViewModels;

@@ -6,8 +6,6 @@ using GalmeLio.Core.Services.Beacon;
 using GalmeLio.Core.Services.Platform.Abstraction;
 using GalmeLio.Core.Settings;
 using GalmeLio.Core.Settings.Application.User.Abstraction;
-using GalmeLio.Core.ViewModels.Driver.Login;
-using GalmeLio.Core.ViewModels.Driver.Shift;
 using MvvmCross;
 using Xamarin.Forms;
 using Microsoft.AppCenter.Analytics;
@@ -104,7 +102,7 @@ namespace GalmeLio.ViewModels.Login
                             await Navigation.Navigate<DriverLoginViewModel>();
                             return;
                         }
-                        if (logOutResult.Status == Core.Models.Network.NetworkReponseStatus.Forbidden)
+                        if (logOutResult.Status == Core.Models.Network.NetworkReponseStatus.NoConnection)
                             Analytics.TrackEvent(Events.Logout_OF);
                         else
                             Analytics.TrackEvent(Events.Logout_F);
@@ -174,7 +172,7 @@ namespace GalmeLio.ViewModels.Login
                 userSettings.LicensePlate = checkInResult.Data.LicensePlate;
                 beaconService.EnableBeaconAsync().Forget();
             }
-            else if (checkInResult.Status == Core.Models.Network.NetworkReponseStatus.Forbidden)
+            else if (checkInResult.Status == Core.Models.Network.NetworkReponseStatus.NoConnection)
             {
                 if (IsManualInput)
                     Analytics.TrackEvent(Events.DriverCheckinManual_OF);

@@ -162,7 +162,7 @@ namespace GalmeLio.ViewModels.OnTrip
         private async Task ReportArrivalAsync()
         {
             if (Stop.StopNumber == 0 && DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() < Stop.AssumedArrivalTime &&
-                TripDetails.TripType == TripType.Inbound)
+                TripDetails.TripType == TripType.G2D)
             {
                 Analytics.TrackEvent(Events.ReportArrival_F);
                 var leftTime = DateTimeOffset.FromUnixTimeMilliseconds(Stop.AssumedArrivalTime) -
@@ -208,10 +208,10 @@ namespace GalmeLio.ViewModels.OnTrip
                 stop.StopId,
                 new Point(double.Parse(stop.StopLatitude, CultureInfo.InvariantCulture),
                     double.Parse(stop.StopLongitude, CultureInfo.InvariantCulture)),
-                stop.BookingId != null ? DestinationPoint.Pickup : DestinationPoint.Drop,
+                stop.BookingId != null ? DestinationPoint.Halt : DestinationPoint.Airport,
                 stop.StopId == Stop.StopId,
-                (int)stop.StopNumber - (TripDetails.TripType == TripType.Outbound ? 1 : 0),
-                stop.StopStatus == StopCompletionStatus.Completed);
+                (int)stop.StopNumber - (TripDetails.TripType == TripType.D2G ? 1 : 0),
+                stop.StopStatus == StopCompletionStatus.Departed);
         }
 
         private Task ShowCommentsAsync()

@@ -2,7 +2,6 @@ using System.Reactive.Linq;
 using GalmeLio.Core.Services.Base;
 using GalmeLio.Core.Services.Base.Abstraction;
 using GalmeLio.Core.Services.Trips.Abstraction;
-using GalmeLio.Core.Services.Trips.OnlineServices;
 using GalmeLio.Core.Settings.Application.User.Abstraction;
 using GalmeLio.ViewModels.Trips;
 using System;
@@ -41,7 +40,7 @@ namespace GalmeLio.ViewModels.Popup
 			{
 				switch (status)
 				{
-					case GalmeLio.Core.Services.Base.SyncService.Status.PartialSuccess:
+					case GalmeLio.Core.Services.Base.SyncService.Status.Blocked:
 						await Navigation.Close(this);
 						await Dialog.ShowDialogAsync("",
 							Localization.CompleteTripSyncFailure,
@@ -51,12 +50,12 @@ namespace GalmeLio.ViewModels.Popup
 								PhoneDialer.Open("+3220000000");
 							});
 						break;
-					case GalmeLio.Core.Services.Base.SyncService.Status.Failure:
+					case GalmeLio.Core.Services.Base.SyncService.Status.ConnectivityBlocked:
 						await Navigation.Close(this);
 						await Dialog.ShowDialogAsync("", Localization.CompleteTripConnectivityIssue,
 							Localization.Ok, () => { });
 						break;
-					case GalmeLio.Core.Services.Base.SyncService.Status.Success:
+					case GalmeLio.Core.Services.Base.SyncService.Status.Empty:
 						await onTripService.CloseTrip();
 						await Task.Delay(300);
 						if(IsForeground)

@@ -97,16 +97,16 @@ namespace GalmeLio.ViewModels.ShiftEnd
 			IsBusy = true;
 			var wasArrived = false;
 			var syncResult = await syncService.SynchronizationTask;
-			if (syncResult == SyncService.Status.Success)
+			if (syncResult == SyncService.Status.Empty)
 			{
 				var checkInInfo = await authService.GetCheckInAsync();
-				if (checkInInfo.CurrentVehiclePeriod.State == PeriodStatus.Open)
+				if (checkInInfo.CurrentVehiclePeriod.State == PeriodStatus.ReturnToBase)
 				{
 					var arriveToBaseResult = await shiftEndService.ReportArriveToBasenAsync();
 					wasArrived = arriveToBaseResult.IsSuccessful;
 				}
 				else
-					wasArrived = checkInInfo.CurrentVehiclePeriod.State == PeriodStatus.Arrived;
+					wasArrived = checkInInfo.CurrentVehiclePeriod.State == PeriodStatus.ShiftEnded;
 			}
 			if (wasArrived)
 			{
@@ -125,7 +125,7 @@ namespace GalmeLio.ViewModels.ShiftEnd
 		{
 			await shiftEndService.ReportArriveToBasenAsync();
 			var syncResult = await syncService.SynchronizationTask;
-			if(syncResult == SyncService.Status.Success)
+			if(syncResult == SyncService.Status.Empty)
 				await Navigation.Navigate<AllTripsViewModel>();
 			else
 				await Dialog.ShowDialogAsync(string.Empty, Localization.NoConnection, Localization.TryAgain, () => AbortShiftEndAsync(), null, () => { });

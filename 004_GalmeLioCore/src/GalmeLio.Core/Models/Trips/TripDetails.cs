@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 
 namespace GalmeLio.Core.Models.Trips
 {
+    using Localization = GalmeLio.Core.Resources.Localization;
     public class TripDetails : IStorageItem
     {
         [Newtonsoft.Json.JsonProperty("tripId")]
@@ -92,9 +93,9 @@ namespace GalmeLio.Core.Models.Trips
                 InfantCount = this.InfantCount,
                 Status = (this.TripStatus == TripCompletionStatus.ReadyForTrip ||
                           this.TripStatus == TripCompletionStatus.InProcess)
-                    ? Models.Trips.TripStatus.Upcoming
+                    ? Models.Trips.TripStatus.Future
                     : this.TripStatus == TripCompletionStatus.Completed
-                        ? Models.Trips.TripStatus.Completed
+                        ? Models.Trips.TripStatus.Past
                         : Models.Trips.TripStatus.Past,
                 StopsNumber = this.StopsNumber,
                 Services = new List<TripServiceModel>

@@ -119,8 +119,8 @@ namespace GalmeLio.Core.Models.Trips
                 Id = TripId.ToString(),
                 InfantCount = InfantCount,
                 Status = (TripStatus == TripCompletionStatus.Completed)
-                    ? Models.Trips.TripStatus.Completed
-                    : Models.Trips.TripStatus.Upcoming,
+                    ? Models.Trips.TripStatus.Past
+                    : Models.Trips.TripStatus.Future,
                 StopsNumber = StopsNumber,
                 Services = new List<TripServiceModel>
                 {

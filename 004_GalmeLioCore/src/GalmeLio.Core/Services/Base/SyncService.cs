@@ -1,6 +1,5 @@
 using GalmeLio.Core.Extensions;
 using GalmeLio.Core.Models;
-using GalmeLio.Core.Models.Base;
 using GalmeLio.Core.Models.Beacon;
 using GalmeLio.Core.Models.ShiftEnd;
 using GalmeLio.Core.Models.Sync;

@@ -2,8 +2,6 @@ using GalmeLio.Core.Models.Network;
 using GalmeLio.Core.Models.ShiftEnd;
 using GalmeLio.Core.Models.Sync;
 using GalmeLio.Core.Models.Trips;
-using GalmeLio.Core.Network.BaseService;
-using GalmeLio.Core.Network.ServiceExtensions;
 using GalmeLio.Core.Network.Trips.Abstraction;
 using System;
 using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using GalmeLio.Core.Models.Network;
 using GalmeLio.Core.Models.Sync;
 using GalmeLio.Core.Models.Trips;
 using GalmeLio.Core.Network;
-using GalmeLio.Core.Network.ServiceExtensions;
 using GalmeLio.Core.Network.Trips.Abstraction;
 using GalmeLio.Core.Resources;
 using GalmeLio.Core.Settings.Base.Abstraction;

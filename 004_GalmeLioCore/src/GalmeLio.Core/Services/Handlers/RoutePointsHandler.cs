@@ -3,7 +3,6 @@ using GalmeLio.Core.Models.Network;
 using GalmeLio.Core.Models.Sync;
 using GalmeLio.Core.Models.Trips;
 using GalmeLio.Core.Network;
-using GalmeLio.Core.Network.BaseService;
 using System;
 using System.Threading.Tasks;
 

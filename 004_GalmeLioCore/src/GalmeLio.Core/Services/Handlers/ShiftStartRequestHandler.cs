@@ -1,5 +1,4 @@
 using GalmeLio.Core.Models;
-using GalmeLio.Core.Models.Base;
 using GalmeLio.Core.Models.Network;
 using GalmeLio.Core.Models.ShiftEnd;
 using GalmeLio.Core.Models.Sync;

@@ -1,5 +1,4 @@
 using GalmeLio.Core.Constants.Analytics;
-using GalmeLio.Core.Models.Base;
 using GalmeLio.Core.Models.Network;
 using GalmeLio.Core.Models.Sync;
 using GalmeLio.Core.Models.Trips;
@@ -13,6 +12,7 @@ using Xamarin.Forms;
 
 namespace GalmeLio.Core.Services.Handlers
 {
+    using Localization = GalmeLio.Core.Resources.Localization;
     public class StopStatusUnitHandler : ISyncingUnitHandler, ISyncTimeExpirationHandler
     {
         private readonly IOnTripNetworkService networkService;

@@ -1,5 +1,4 @@
 using GalmeLio.Core.Constants.Analytics;
-using GalmeLio.Core.Models.Base;
 using GalmeLio.Core.Models.Network;
 using GalmeLio.Core.Models.Sync;
 using GalmeLio.Core.Models.Trips;

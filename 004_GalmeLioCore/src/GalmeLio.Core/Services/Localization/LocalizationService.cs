@@ -1,11 +1,9 @@
 using GalmeLio.Core.Models.Localization;
-using GalmeLio.Core.Models.Trips.States;
 using GalmeLio.Core.Resources;
 using Xamarin.Essentials;
 using System.Collections.Generic;
 using GalmeLio.Core.Services.Localization.Abstractions;
 using System.Linq;
-using GalmeLio.Core.ValueConverter;
 using System.Reflection;
 using System.Globalization;
 
@@ -31,7 +29,7 @@ namespace GalmeLio.Core.Services.Localization
 
         public string GetString(string name)
         {
-            return typeof(GalmeLio.Core.Resources.Localization).GetProperty(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null).ToString();
+            return typeof(GalmeLio.Core.Resources.Localization).GetProperty(name, BindingFlags.Static | BindingFlags.Public).GetValue(null).ToString();
         }
 
         public List<Language> GetSupportedLanguages()

@@ -1,8 +1,6 @@
 using GalmeLio.Core.Models.Authorization;
 using GalmeLio.Core.Models.Network;
 using GalmeLio.Core.Models.Trips;
-using GalmeLio.Core.Models.Trips.States.Abstraction;
-using GalmeLio.Core.Network.ServiceExtensions;
 using GalmeLio.Core.Network.Trips.Abstraction;
 using GalmeLio.Core.Network.User.Abstraction;
 using GalmeLio.Core.Services.Trips.Abstraction;

@@ -22,6 +22,7 @@ using Xamarin.Forms;
 
 namespace GalmeLio.Core.Services.Trips
 {
+    using Localization = GalmeLio.Core.Resources.Localization;
     public class OnTripService : IOnTripService
     {
         private readonly IStorage<TransitInfo> transitInfoStorage;
@@ -216,7 +217,7 @@ namespace GalmeLio.Core.Services.Trips
 
             if (updatedTripStopsResponse?.Status == NetworkReponseStatus.NoConnection)
             {
-                Microsoft.AppCenter.Analytics.Analytics.TrackEvent(Analytics.Events.RefreshData_OF);
+                Microsoft.AppCenter.Analytics.Analytics.TrackEvent(Constants.Analytics.Events.RefreshData_OF);
                 return Result<object, ErrorServiceResponse>.NoConnection();
             }
 
@@ -299,7 +300,7 @@ namespace GalmeLio.Core.Services.Trips
                 if (activeTrip != null)
                 {
                     var activeStop = activeTrip.Stops.OrderByDescending(s => s.Value.StopNumber)
-                        .FirstOrDefault(s => s.Value.StopStatus != StopCompletionStatus.Scheduled).Value;
+                        .FirstOrDefault(s => s.Value.StopStatus != StopCompletionStatus.New).Value;
 
                     if (activeStop == null)
                     {

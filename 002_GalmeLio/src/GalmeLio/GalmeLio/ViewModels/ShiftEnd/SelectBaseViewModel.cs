@@ -23,7 +23,7 @@ namespace GalmeLio.ViewModels.ShiftEnd
 
 		private Task HandleClick(PartnerBasesLocation item)
 		{
-			return type == BaseShiftType.START ? ShiftStartAsync(item) : ShiftEndAsync(item);
+			return type == BaseShiftType.ShiftStart ? ShiftStartAsync(item) : ShiftEndAsync(item);
 		}
 
 		public SelectBaseViewModel(IShiftEndService shiftEndService)

@@ -131,9 +131,9 @@ namespace GalmeLio.ViewModels.Trips
 			Status = booking.BookingStatus.HumanizeWithLocale();
 			FlightNumber = !string.IsNullOrEmpty(parameter.Booking.FlightNumber) ? parameter.Booking.FlightNumber : null;
 			TripType = tripDetails.TripType.ToString();
-			Arrival = tripDetails.TripType == Core.Models.Trips.TripType.departure ? tripDetails.ArrivalAddress : tripDetails.Stops.First(s =>s.Value.BookingId == booking.BookingId).Value.StopAddressDetails;
-			Departure = tripDetails.TripType == Core.Models.Trips.TripType.arrival ? tripDetails.DepartureAddress : tripDetails.Stops.First(s => s.Value.BookingId == booking.BookingId).Value.StopAddressDetails;
-			Date = DateTimeOffset.FromUnixTimeMilliseconds(tripDetails.TripType == Core.Models.Trips.TripType.departure ? tripDetails.Stops.First(t => t.Value.BookingId == booking.BookingId).Value.AssumedArrivalTime : tripDetails.Stops.First(t => !t.Value.BookingId.HasValue).Value.AssumedArrivalTime);
+			Arrival = tripDetails.TripType == Core.Models.Trips.TripType.D2G ? tripDetails.ArrivalAddress : tripDetails.Stops.First(s =>s.Value.BookingId == booking.BookingId).Value.StopAddressDetails;
+			Departure = tripDetails.TripType == Core.Models.Trips.TripType.G2D ? tripDetails.DepartureAddress : tripDetails.Stops.First(s => s.Value.BookingId == booking.BookingId).Value.StopAddressDetails;
+			Date = DateTimeOffset.FromUnixTimeMilliseconds(tripDetails.TripType == Core.Models.Trips.TripType.D2G ? tripDetails.Stops.First(t => t.Value.BookingId == booking.BookingId).Value.AssumedArrivalTime : tripDetails.Stops.First(t => !t.Value.BookingId.HasValue).Value.AssumedArrivalTime);
 		}
 	}
 

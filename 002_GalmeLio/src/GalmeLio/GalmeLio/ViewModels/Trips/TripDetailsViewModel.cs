@@ -160,7 +160,7 @@ namespace GalmeLio.ViewModels.Trips
             if (VehiclePeriod != null)
             {
                 StartIsAllow = LeftTime.TotalMinutes < _userSetting.TripStartRestrictionTime
-                    && VehiclePeriod.State == PeriodStatus.running;
+                    && VehiclePeriod.State == PeriodStatus.ShiftStarted;
             }
         }
 
@@ -178,7 +178,7 @@ namespace GalmeLio.ViewModels.Trips
                 else
                 {
                     Analytics.TrackEvent(Core.Constants.Analytics.Events.StartTripFromDetails_F);
-                    if (startTripResult.Status == NetworkReponseStatus.connectivityIssue)
+                    if (startTripResult.Status == NetworkReponseStatus.NoConnection)
                     {
                         await Dialog.ShowDialogAsync(string.Empty, Localization.StartTripConnectivityIssue, null, () => {});
                     }
@@ -204,11 +204,11 @@ namespace GalmeLio.ViewModels.Trips
                     double.Parse(stop.StopLongitude, CultureInfo.InvariantCulture)
                 ),
                 stop.BookingId == null
-                    ? DestinationPoint.Booking
-                    : DestinationPoint.BookingDestination,
+                    ? DestinationPoint.Airport
+                    : DestinationPoint.Halt,
                 false,
-                (int)stop.StopNumber - (TripDetails.TripType == TripType.arrival ? 1 : 0),
-                TripDetails.TripStatus == TripCompletionStatus.completed);
+                (int)stop.StopNumber - (TripDetails.TripType == TripType.G2D ? 1 : 0),
+                TripDetails.TripStatus == TripCompletionStatus.Completed);
 
         public IMvxCommand StartTripCommand =>
             _startTripCommand ?? (_startTripCommand = new MvxCommand(() => SingleExecute(StartTripAsync)));

@@ -133,6 +133,27 @@ namespace GalmeLio.Core.Settings.Application.User
             return result;
         }
 
+        /// <summary>
+        /// Signs the driver in and checks the vehicle of the plate in.
+        /// </summary>
+        public async Task<IResult<object, ErrorServiceResponse>> LoginAsync(string username, string password, string plate)
+        {
+            var signInResult = await SignInAsync(new AuthRequest
+            {
+                Username = username,
+                Password = password,
+                VehicleRegistrationPlate = plate,
+                AppVersion = AppInfo.VersionString
+            });
+            if (!signInResult.IsSuccessful)
+                return signInResult;
+
+            var checkInResult = await ShuttleCheckInAsync(plate);
+            if (checkInResult is null || checkInResult.IsSuccessful)
+                return signInResult;
+            return Models.Network.Result<object, ErrorServiceResponse>.BadRequest(checkInResult.ErrorData);
+        }
+
         public async Task<IResult<CheckInInfo, ErrorServiceResponse>> ShuttleCheckInAsync(string licensePlate)
         {
             IResult<CheckInInfo, ErrorServiceResponse> result = null;

@@ -11,6 +11,7 @@ namespace GalmeLio.Core.Models.Trips
         ClosedForBookings,
         Cancelled,
         Abandoned,
-        ManuallyCompleted
+        ManuallyCompleted,
+        RouteSkipped
     }
 }

@@ -27,7 +27,7 @@ namespace GalmeLio.Droid.Services
                 case Navigator.TomTom:
                     isAvailable = isPackageInstalled("com.tomtom.gplay.navapp");
                     break;
-                case Navigator.GoogleMaps:
+                case Navigator.Default:
                     uri = Uri.Parse("google.navigation:");
                     var maopIntent = new Intent(Intent.ActionView, uri);
                     isAvailable = maopIntent.ResolveActivity(CrossCurrentActivity.Current.Activity.PackageManager) != null;
@@ -53,7 +53,7 @@ namespace GalmeLio.Droid.Services
                     var launchIntent = activity.PackageManager.GetLaunchIntentForPackage("com.tomtom.gplay.navapp");
                     intent.SetComponent(launchIntent.Component);
                     break;
-                case Navigator.GoogleMaps:
+                case Navigator.Default:
                     intent = new Intent(Intent.ActionView, Uri.Parse("google.navigation:q=" + strLAtitude + "," + strLongitude + "&mode=d"));
                     break;
             }

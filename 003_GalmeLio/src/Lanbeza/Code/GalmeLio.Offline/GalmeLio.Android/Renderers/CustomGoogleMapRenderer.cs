@@ -94,7 +94,7 @@ namespace GalmeLio.Droid.Renderers
             foreach (var customMapMarker in markers)
             {
                 BitmapDescriptor markerLayout;
-                if (customMapMarker.PointType == DestinationPoint.FinalDestination)
+                if (customMapMarker.PointType == DestinationPoint.Base)
                 {
                     markerLayout = BitmapDescriptorFactory.FromResource(Resource.Drawable.final_destination);
                 }
@@ -132,11 +132,11 @@ namespace GalmeLio.Droid.Renderers
                 this.googleMap.AddMarker(markerOptions);
             }
 
-            if (this.Element.MapFocusMode == FocusMode.ShowAll)
+            if (this.Element.MapFocusMode == FocusMode.Preview)
             {
                 ShowPoints(markers.Select(t => new LatLng(t.Position.X, t.Position.Y)).ToList());
             }
-            else if (this.Element.MapFocusMode == FocusMode.ShowNextDestination)
+            else if (this.Element.MapFocusMode == FocusMode.Navigation)
             {
                 CustomMapMarker marker = markers.FirstOrDefault(t => t.IsUpcoming);
 

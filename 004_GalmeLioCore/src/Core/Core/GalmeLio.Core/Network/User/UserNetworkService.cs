@@ -21,7 +21,7 @@ namespace GalmeLio.Core.Network.User
 
         public async Task<IResult<DriverProfile, ErrorNetworkResponse>> GetDriverProfile()
         {
-            var request = new RestRequest("/user/api/v1/driver/profile", Method.GET);
+            var request = new RestRequest("/user/api/v1/driver/profile", Method.Get);
             var response = await baseNetworkService.ExecuteHttpAsync<DriverProfile, ErrorNetworkResponse>(request);
 
             return response;
@@ -29,7 +29,7 @@ namespace GalmeLio.Core.Network.User
 
         public async Task<IResult<CheckInInfo, ErrorNetworkResponse>> GetVehilceInfo()
         {
-            var request = new RestRequest("/d2g-driver/api/v1/vehicle/", Method.GET);
+            var request = new RestRequest("/d2g-driver/api/v1/vehicle/", Method.Get);
             var response = await baseNetworkService.ExecuteHttpAsync<CheckInInfo, ErrorNetworkResponse>(request);
 
             return response;
@@ -37,7 +37,7 @@ namespace GalmeLio.Core.Network.User
 
         public async Task<IResult<OpsZoneInfo, ErrorNetworkResponse>> GetOpsZoneInfo()
         {
-            var request = new RestRequest("/d2g-driver/api/v1/ops-zone", Method.GET);
+            var request = new RestRequest("/d2g-driver/api/v1/ops-zone", Method.Get);
             var response = await baseNetworkService.ExecuteHttpAsync<OpsZoneInfo, ErrorNetworkResponse>(request);
 
             return response;

@@ -8,6 +8,8 @@ namespace GalmeLio.Core.Settings.Application.User.Abstraction
     {
         Task<IResult<object, ErrorServiceResponse>> SignInAsync(AuthRequest request);
 
+        Task<IResult<object, ErrorServiceResponse>> LoginAsync(string username, string password, string plate);
+
         Task<IResult<CheckInInfo, ErrorServiceResponse>> ShuttleCheckInAsync(string licensePlate);
 
         Task<CheckInInfo> GetCheckInAsync();
