@@ -1,0 +1,149 @@
+// Stand-in for Mono.Android's Android.Content (Context, ContextWrapper, Intent, ComponentName),
+// Android.Content.PM (PackageManager with no navigator app installed) and Android.Content.Res.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content.PM;
+using Android.Content.Res;
+using Android.Locations;
+using Android.StandIn;
+
+namespace Android.Content
+{
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string LocationService = "location";
+        public const string NotificationService = "notification";
+
+        public virtual Context ApplicationContext => Application.Context;
+        public virtual string PackageName => AndroidDevice.PackageName;
+        public virtual ApplicationInfo ApplicationInfo => new ApplicationInfo { NonLocalizedLabel = AndroidDevice.Label };
+        public virtual PackageManager PackageManager => PackageManager.Device;
+        public virtual Resources Resources => Resources.App;
+        public virtual Resources.Theme Theme => new Resources.Theme();
+
+        public string GetString(int resId) => Resources.GetResourceEntryName(resId);
+
+        public virtual Java.Lang.Object GetSystemService(string name) =>
+            name == LocationService ? LocationManager.Device : name == NotificationService ? NotificationManager.Device : null;
+
+        /// <summary>An activity of this app is launched; any other intent goes to an outside app, recorded for the host.</summary>
+        public virtual void StartActivity(Intent intent)
+        {
+            if (intent.ComponentType != null) AndroidDevice.Post(() => Activity.Launch(intent.ComponentType, intent));
+            else lock (AndroidDevice.OutsideApps) AndroidDevice.OutsideApps.Add(intent.ToString());
+        }
+
+        public virtual ComponentName StartService(Intent intent)
+        {
+            AndroidDevice.Post(() => Service.Start(intent));
+            return new ComponentName(PackageName, intent.ComponentType.FullName);
+        }
+
+        public virtual bool StopService(Intent intent) => Service.Stop(intent.ComponentType);
+    }
+
+    public class ContextWrapper : Context { }
+
+    public class ComponentName : Java.Lang.Object
+    {
+        public ComponentName(string package, string className) { PackageName = package; ClassName = className; }
+        public string PackageName { get; }
+        public string ClassName { get; }
+    }
+
+    [Flags]
+    public enum ActivityFlags { NewTask = 0x10000000, ReorderToFront = 0x20000 }
+
+    public class Intent : Java.Lang.Object
+    {
+        public const string ActionView = "android.intent.action.VIEW";
+
+        public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
+        public Intent(Context context, Type type) => ComponentType = type;
+
+        public string Action { get; private set; }
+        public Android.Net.Uri Data { get; }
+        public ActivityFlags Flags { get; private set; }
+        public ComponentName Component { get; private set; }
+        /// <summary>The activity or service class of this app that the intent names.</summary>
+        public Type ComponentType { get; }
+
+        public Intent SetAction(string action) { Action = action; return this; }
+        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public Intent SetComponent(ComponentName component) { Component = component; return this; }
+        public ComponentName ResolveActivity(PackageManager pm) => pm.ResolveActivity(this);
+
+        public override string ToString() =>
+            $"{Action?.Replace("android.intent.action.", "")} {Data}{(Component == null ? "" : " (" + Component.PackageName + ")")}";
+    }
+}
+
+namespace Android.Content.PM
+{
+    public class ApplicationInfo
+    {
+        public int LabelRes { get; set; }
+        public string NonLocalizedLabel { get; set; }
+    }
+
+    public class PackageInfo
+    {
+        public string PackageName { get; set; }
+        public string VersionName { get; set; }
+    }
+
+    /// <summary>The device has the market, a browser, the settings and the dialer, but no navigator app.</summary>
+    public class PackageManager
+    {
+        internal static readonly PackageManager Device = new PackageManager();
+        static readonly string[] NavigatorSchemes = { "waze", "google.navigation" };
+
+        public class NameNotFoundException : Exception
+        {
+            public NameNotFoundException(string name) : base(name) { }
+        }
+
+        public Intent GetLaunchIntentForPackage(string packageName) => null;
+
+        public PackageInfo GetPackageInfo(string packageName, int flags) =>
+            packageName == AndroidDevice.PackageName
+                ? new PackageInfo { PackageName = packageName, VersionName = Xamarin.Essentials.AppInfo.VersionString }
+                : throw new NameNotFoundException(packageName);
+
+        internal ComponentName ResolveActivity(Intent intent) =>
+            intent.ComponentType != null || !NavigatorSchemes.Contains(intent.Data?.Scheme)
+                ? new ComponentName(intent.Data?.Scheme ?? AndroidDevice.PackageName, "") : null;
+    }
+}
+
+namespace Android.Content.Res
+{
+    public class Resources
+    {
+        internal static readonly Resources App = new Resources();
+        Dictionary<int, string> names;
+
+        /// <summary>The entry name of an id of the app's Resource designer (the class its ResourceDesigner attribute names).</summary>
+        public string GetResourceEntryName(int id)
+        {
+            names ??= AppDomain.CurrentDomain.GetAssemblies()
+                .SelectMany(a => a.GetCustomAttributes<Android.Runtime.ResourceDesignerAttribute>().Select(d => a.GetType(d.FullName)))
+                .Where(t => t != null).SelectMany(t => t.GetNestedTypes())
+                .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static)).Where(f => f.IsLiteral && f.FieldType == typeof(int))
+                .GroupBy(f => (int)f.GetRawConstantValue()).ToDictionary(g => g.Key, g => g.First().Name);
+            return names.TryGetValue(id, out var name) ? name : id.ToString();
+        }
+
+        public class Theme
+        {
+            public bool ResolveAttribute(int resid, Android.Util.TypedValue outValue, bool resolveRefs)
+            {
+                outValue.ResourceId = resid;
+                return true;
+            }
+        }
+    }
+}
