@@ -89,3 +89,42 @@ namespace Xamarin.Essentials
         public static string VersionString { get; set; } = "1.0.0";
     }
 }
+
+namespace Xamarin.Essentials
+{
+    public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted }
+
+    public static class Permissions
+    {
+        public abstract class BasePermission { }
+        public class Camera : BasePermission { }
+        public class LocationWhenInUse : BasePermission { }
+        public class LocationAlways : BasePermission { }
+
+        static readonly HashSet<Type> denied = new HashSet<Type>();
+
+        /// <summary>Called by the host: the user denies (or grants again) a permission, e.g. SetDenied&lt;Camera&gt;(true).</summary>
+        public static void SetDenied<TPermission>(bool isDenied) where TPermission : BasePermission
+        {
+            lock (denied)
+                if (isDenied) denied.Add(typeof(TPermission)); else denied.Remove(typeof(TPermission));
+        }
+
+        public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new()
+        {
+            lock (denied)
+                return Task.FromResult(denied.Contains(typeof(TPermission)) ? PermissionStatus.Denied : PermissionStatus.Granted);
+        }
+
+        public static Task<PermissionStatus> RequestAsync<TPermission>() where TPermission : BasePermission, new() =>
+            CheckStatusAsync<TPermission>();
+    }
+
+    public static class PhoneDialer
+    {
+        /// <summary>The last number the app dialed (the host shows it).</summary>
+        public static string LastNumber { get; private set; }
+
+        public static void Open(string number) => LastNumber = number;
+    }
+}
