@@ -106,6 +106,8 @@ namespace GalmeLio.Views
 
         public bool IsAirport => PointType == DestinationPoint.Airport;
 
+        public CustomMapMarker(Guid relatedEntityId, Point point, DestinationPoint pointType, bool isUpcoming, int? onRouteNumber = null) : this(relatedEntityId, point, pointType, isUpcoming, onRouteNumber, false) { }
+
         public CustomMapMarker(Guid relatedEntityId, Point point, DestinationPoint pointType, bool isUpcoming, int? onRouteNumber, bool isCompleted)
         {
             RelatedEntityId = relatedEntityId;

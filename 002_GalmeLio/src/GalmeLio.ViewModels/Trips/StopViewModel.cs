@@ -9,6 +9,7 @@ using GalmeLio.Core.Constants.Analytics;
 using GalmeLio.Core.Models.Trips;
 using GalmeLio.Core.Resources;
 using GalmeLio.Core.Services.Trips.Abstraction;
+using GalmeLio.ViewModels.Boarding;
 using GalmeLio.ViewModels.OnTrip;
 using GalmeLio.ViewModels.Popup;
 using GalmeLio.Views;
@@ -214,7 +215,7 @@ namespace GalmeLio.ViewModels.Trips
         private async Task CompleteStop()
         {
             IsBusy = true;
-            var departureResult = await onTripService.ReportDepartureAsync(deferStop: true);
+            var departureResult = await onTripService.ReportDepartureAsync(executeOnline: false);
             if (departureResult != null)
                 if (departureResult.IsSuccessful)
                 {

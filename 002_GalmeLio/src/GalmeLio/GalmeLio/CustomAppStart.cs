@@ -5,6 +5,8 @@ using GalmeLio.Core.Services.Beacon;
 using GalmeLio.Core.Settings.Application.User.Abstraction;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
 
 namespace GalmeLio
 {
@@ -19,6 +21,23 @@ namespace GalmeLio
             this.beaconService = beaconService;
         }
 
-
+        /// <summary>The routing of CoreApp.SetupAppStartAsync; "periodSelected" read as a bool (logout sets it false).</summary>
+        protected override async Task NavigateToFirstViewModel(object hint = null)
+        {
+            if (await authService.IsShuttleAssigned())
+            {
+                if (Preferences.Get("periodSelected", false))
+                {
+                    beaconService.EnableBeaconAsync().Forget();
+                    await NavigationService.Navigate<AllTripsViewModel>();
+                }
+                else
+                    await NavigationService.Navigate<SelectPeriodViewModel>();
+            }
+            else if (authService.IsAuthorized())
+                await NavigationService.Navigate<ManualCheckinViewModel>();
+            else
+                await NavigationService.Navigate<DriverLoginViewModel>();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using GalmeLio.ViewModels.Boarding;
 using GalmeLio.ViewModels.OnTrip;
 using MvvmCross.Forms.Presenters.Attributes;
 

@@ -152,6 +152,7 @@ namespace GalmeLio.ViewModels.Login
             if (loginResult.IsSuccessful)
             {
                 Analytics.TrackEvent(Events.Login_S);
+                await userService.LoadDriverProfile();
                 await Navigation.Navigate<SelectPeriodViewModel>();
             }
             else
@@ -160,6 +161,7 @@ namespace GalmeLio.ViewModels.Login
                     Analytics.TrackEvent(Events.Login_OF);
                 else
                     Analytics.TrackEvent(Events.Login_F);
+                await Dialog.ShowDialogAsync(Localization.Warning, loginResult.ErrorData?.ErrorMessage, Localization.Ok, () => { });
             }
             IsBusy = false;
         }

@@ -157,7 +157,7 @@ namespace GalmeLio.ViewModels.ShiftEnd
 						}
 						return Task.FromResult(true);
 					},
-					isVisible:true),
+					enabled:true),
 				new DialogOption(
 					"TomTom",
 					async () =>
@@ -188,7 +188,7 @@ namespace GalmeLio.ViewModels.ShiftEnd
 							openTomTom();
 						}
 					},
-					isVisible:true)
+					enabled:true)
 			});
 		}
 	}

@@ -1,0 +1,29 @@
+using MvvmCross.Navigation.EventArguments;
+
+namespace GalmeLio.ViewModels.Login
+{
+    /// <summary>The other half: the camera runs while the page is shown and its permission is checked then.</summary>
+    public partial class SelectShuttleViewModel
+    {
+        public override void ViewAppearing()
+        {
+            base.ViewAppearing();
+            IsScannerEnabled = true;
+            ValidateRequiredPermissions();
+        }
+
+        public override void ViewDestroy(bool viewFinishing = true)
+        {
+            Navigation.WillNavigate -= CloseFlyoutOnAppearing;
+            base.ViewDestroy(viewFinishing);
+        }
+
+        private void CloseFlyoutOnAppearing(object sender, IMvxNavigateEventArgs e)
+        {
+            if (e.ViewModel == this)
+                return;
+            IsScannerEnabled = false;
+            TorchEnabled = false;
+        }
+    }
+}
