@@ -1,7 +1,7 @@
 // State and rules of the driver backend stand-in (see Program.cs). Seeded from seed.json; times
 // there are minutes from the server's start. Enum strings as the Core's JsonStringEnumConverter
-// writes them (IN_PROCESS, SHIFT_STARTED, ...); trip and stop times are unix milliseconds,
-// period times ISO 8601 (UTC).
+// writes them (IN_PROCESS, SHIFT_STARTED, ...); times are unix milliseconds, as the Core's models
+// read them (VehiclePeriod.PeriodEndDateTime and ActualShiftStarted are longs there too).
 using System.Net;
 using System.Security.Cryptography;
 using System.Text.Json;
@@ -33,9 +33,9 @@ public class Vehicle
 }
 public class Period
 {
-    public string Id, StartBaseId, EndBaseId, State; public double StartMinutes, EndMinutes; public bool ActualShiftStarted;
+    public string Id, StartBaseId, EndBaseId, State; public double StartMinutes, EndMinutes;
     public List<Trip> Trips = new();
-    public long Start, End, ShiftStartedAt, ArrivedAt; public object ArrivalPoint;
+    public long Start, End, ArrivedAt; public long? ActualShiftStarted; public object ArrivalPoint;
 }
 public class Trip
 {
@@ -154,7 +154,7 @@ public class Store
             id = p.Id, state = p.State, current = Current(p),
             startBaseId = p.StartBaseId, startBaseName = sb?.Name, startBaseAddress = sb?.Address, startBaseLatitude = sb?.Latitude,
             startBaseLongitude = sb?.Longitude, endBaseId = p.EndBaseId, endBaseAddress = eb?.Address,
-            actualShiftStarted = p.ActualShiftStarted, periodStartDateTime = Iso(p.Start), periodEndDateTime = Iso(p.End)
+            actualShiftStarted = p.ActualShiftStarted, periodStartDateTime = p.Start, periodEndDateTime = p.End
         };
     }
 
@@ -444,7 +444,7 @@ public class Store
         if (Now > p.End) throw Bad("D2G_DRIVER_PERIOD_IS_OVER", "The period is over");
         if (VehicleOf(user).Periods.Any(x => x.State is "SHIFT_STARTED" or "RETURN_TO_BASE"))
             throw Bad("D2G_DRIVER_OTHER_SHIFT_RUNNING", "Another shift of this vehicle is running");
-        (p.State, p.ActualShiftStarted, p.StartBaseId, p.ShiftStartedAt) = ("SHIFT_STARTED", true, baseId, Now);
+        (p.State, p.ActualShiftStarted, p.StartBaseId) = ("SHIFT_STARTED", Now, baseId);
         return PeriodJson(p);
     }
 
@@ -475,7 +475,7 @@ public class Store
         vehicles = seed.Vehicles.Select(v => new { licensePlate = v.LicensePlate, status = v.Status, driver = v.Driver }),
         periods = seed.Vehicles.SelectMany(v => v.Periods.Select(p => new
         {
-            licensePlate = v.LicensePlate, period = PeriodJson(p), shiftStartedAt = p.ShiftStartedAt, arrivedAt = p.ArrivedAt, arrivalPoint = p.ArrivalPoint
+            licensePlate = v.LicensePlate, period = PeriodJson(p), arrivedAt = p.ArrivedAt, arrivalPoint = p.ArrivalPoint
         })),
         trips = seed.Vehicles.SelectMany(v => v.Trips).Select(t => TripJson(t, true))
     };
