@@ -40,11 +40,17 @@ namespace MvvmCross.Forms.Views
             ViewModel?.ViewAppeared();
         }
 
+        /// <summary>A page that disappears off every stack (back, pop, replaced) destroys its view model.</summary>
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
             ViewModel?.ViewDisappearing();
             ViewModel?.ViewDisappeared();
+            Element element = this;
+            while (element != null && !(element is Application))
+                element = element.Parent;
+            if (element == null)
+                ViewModel?.ViewDestroy();
         }
     }
 
@@ -64,7 +70,8 @@ namespace MvvmCross.Forms.Presenters.Attributes
         public bool Animated { get; set; } = true;
     }
 
-    /// <summary>Pushed on the current navigation page; NoHistory makes it the only page of the stack.</summary>
+    /// <summary>Pushed on the current navigation page (none: a modal one of its own); NoHistory makes it the only
+    /// page of the stack (none: the application's main page).</summary>
     public class MvxContentPagePresentationAttribute : MvxPagePresentationAttribute { }
 
     public class MvxModalPresentationAttribute : MvxPagePresentationAttribute
@@ -121,7 +128,7 @@ namespace MvvmCross.Forms.Presenters
             }
 
             var attribute = pageType.GetCustomAttribute<MvxPagePresentationAttribute>(true) ?? new MvxContentPagePresentationAttribute();
-            Page Shown() => attribute.WrapInNavigationPage ? Wrap(new NavigationPage(page)) : page;
+            Page Shown() => attribute.WrapInNavigationPage ? new NavigationPage(page) : page;
             if (App.MainPage == null)
                 App.MainPage = Shown();
             else if (attribute is MvxModalPresentationAttribute)
@@ -145,9 +152,10 @@ namespace MvvmCross.Forms.Presenters
             else
             {
                 var top = App.MainPage.Navigation.ModalStack.LastOrDefault() as NavigationPage ?? App.MainPage as NavigationPage;
-                if (top == null)
-                    App.MainPage = top = Wrap(new NavigationPage(App.MainPage));
-                await top.PushAsync(page, attribute.Animated);
+                if (top != null)
+                    await top.PushAsync(page, attribute.Animated);
+                else // no stack to push on: a stack of its own, over the page shown
+                    await App.MainPage.Navigation.PushModalAsync(new NavigationPage(page), attribute.Animated);
             }
             return true;
         }
@@ -186,13 +194,7 @@ namespace MvvmCross.Forms.Presenters
         static IEnumerable<Page> PagesOf(Page page) =>
             page is NavigationPage navigation ? navigation.Navigation.NavigationStack : new[] { page };
 
-        /// <summary>The view models of pages that leave the stacks otherwise (back, NoHistory) are destroyed too.</summary>
-        static NavigationPage Wrap(NavigationPage navigation)
-        {
-            navigation.Popped += (s, e) => Destroy(e.Page);
-            return navigation;
-        }
-
+        /// <summary>Pages removed unseen (NoHistory) destroy their view models here; MvxContentPage does it for the one seen.</summary>
         static void Destroy(Page page)
         {
             foreach (var p in PagesOf(page))
