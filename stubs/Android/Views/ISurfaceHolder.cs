@@ -1,0 +1,7 @@
+// Stand-in for Mono.Android's Android.Views.ISurfaceHolder: the type that the camera binding (001) takes.
+using Android.Runtime;
+
+namespace Android.Views
+{
+    public interface ISurfaceHolder : IJavaObject { }
+}
