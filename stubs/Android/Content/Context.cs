@@ -1,5 +1,5 @@
-// Stand-in for Mono.Android's Android.Content (Context, ContextWrapper, Intent, ComponentName),
-// Android.Content.PM (PackageManager with no navigator app installed) and Android.Content.Res.
+// Stand-in for Mono.Android's Android.Content (Context, ContextWrapper, Intent, ComponentName; Context is also the type
+// that the camera binding (001) takes), Android.Content.PM (PackageManager with no navigator app installed) and Android.Content.Res.
 using System;
 using System.Collections.Generic;
 using System.Linq;
