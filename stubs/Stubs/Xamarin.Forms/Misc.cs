@@ -13,6 +13,7 @@ public struct Point(double x, double y)
 {
     public double X { get; set; } = x;
     public double Y { get; set; } = y;
+    public bool IsEmpty => X == 0 && Y == 0;
     public override string ToString() => $"{{X={X} Y={Y}}}";
 }
 
