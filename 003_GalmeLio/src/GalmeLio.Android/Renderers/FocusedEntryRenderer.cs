@@ -7,6 +7,7 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(FocusedEntry), typeof(FocusedEntryRenderer))]
 namespace GalmeLio.Droid.Renderers
 {
     public class FocusedEntryRenderer : TransparentEntryRenderer

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(GalmeLio.Views.TintedImage), typeof(GalmeLio.Droid.Renderers.TintedImageRenderer))]
 namespace GalmeLio.Droid.Renderers
 {
     using Android.Content;

@@ -4,7 +4,6 @@ namespace GalmeLio.Droid {
 	
 	
 	/// <summary>Helper class that provides convenient access to the designer generated resources</summary>
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.1.111")]
 	public partial class Resource {
 		
 		public partial class Attribute {

@@ -2,6 +2,8 @@ using Android.Content;
 using Android.Util;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ResolutionGroupName("GalmeLio")]
+[assembly: Xamarin.Forms.ExportEffect(typeof(GalmeLio.Droid.Effects.TransparentButtonEffect), nameof(GalmeLio.Droid.Effects.TransparentButtonEffect))]
 namespace GalmeLio.Droid.Effects
 {
     public class TransparentButtonEffect : PlatformEffect

@@ -3,6 +3,7 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportEffect(typeof(GalmeLio.Droid.Effects.UnderlineEffect), nameof(GalmeLio.Droid.Effects.UnderlineEffect))]
 namespace GalmeLio.Droid.Effects
 {
     public class UnderlineEffect : PlatformEffect

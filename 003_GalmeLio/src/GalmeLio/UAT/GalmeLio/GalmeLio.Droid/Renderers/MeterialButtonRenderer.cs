@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Button = Xamarin.Forms.Button;
 
+[assembly: ExportRenderer(typeof(Button), typeof(GalmeLio.Droid.Renderers.MeterialButtonRenderer))]
 namespace GalmeLio.Droid.Renderers
 {
     public class MeterialButtonRenderer : ButtonRenderer

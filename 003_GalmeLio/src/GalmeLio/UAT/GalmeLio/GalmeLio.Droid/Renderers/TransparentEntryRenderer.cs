@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Entry = Xamarin.Forms.Entry;
 
+[assembly: ExportRenderer(typeof(Entry), typeof(GalmeLio.Droid.Renderers.TransparentEntryRenderer))]
 namespace GalmeLio.Droid.Renderers
 {
     public class TransparentEntryRenderer : EntryRenderer

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(GalmeLio.Views.CustomMapView), typeof(GalmeLio.Droid.Renderers.CustomGoogleMapRenderer))]
 namespace GalmeLio.Droid.Renderers
 {
     using Android.Gms.Maps;
