@@ -74,12 +74,16 @@ namespace AndroidHost
             output.Flush();
         }
 
+        /// <summary>A GPS fix reaches the screen after the app's throttling (about a second).</summary>
+        int settleMs;
+
         void Step(string command, Action action)
         {
+            settleMs = 0;
             output.WriteLine("> " + command);
             try { action(); }
-            catch (Exception e) { Say("the app crashed: " + e); }
-            if (!AndroidDevice.RunUntilIdle())
+            catch (Exception e) { Say("error: " + e); }
+            if (!AndroidDevice.RunUntilIdle(minMs: settleMs))
                 Say("(still busy)");
             PrintScreen();
             output.Flush();
@@ -104,8 +108,10 @@ namespace AndroidHost
                 case "scan":
                     if (!BarcodeScanner.Scan(rest)) Say("no scanner on screen took the code");
                     break;
-                case "gps":
-                    LocationManager.Fix(double.Parse(words[0], CultureInfo.InvariantCulture), double.Parse(words[1], CultureInfo.InvariantCulture));
+                case "gps" when words.Length == 2 && double.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
+                        && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lon):
+                    LocationManager.Fix(lat, lon);
+                    settleMs = 1500;
                     break;
                 case "net": Connectivity.SetNetworkAccess(rest == "off" ? NetworkAccess.None : NetworkAccess.Internet); break;
                 case "work":
@@ -230,9 +236,22 @@ namespace AndroidHost
                 ?? (int.TryParse(words[0], out var i) && i >= 0 && i < lists.Count ? lists[i] : null);
             if (list == null || !int.TryParse(words[1], out var item) || item < 0 || item >= list.TemplatedItems.Count)
                 Say("no such list item");
+            else if (RowGesture(list.TemplatedItems[item]) is (TapGestureRecognizer tap, View view))
+                tap.SendTapped(view);
             else
                 list.NotifyRowTapped(item);
         }
+
+        /// <summary>A tap recognizer that covers the whole row: on the cell's view, or down its only children.</summary>
+        static (TapGestureRecognizer, View) RowGesture(Cell cell)
+        {
+            for (var view = (cell as ViewCell)?.View; view != null; view = Only(view.ChildElements().OfType<View>().ToList()))
+                if (view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
+                    return (tap, view);
+            return (null, null);
+        }
+
+        static View Only(List<View> views) => views.Count == 1 ? views[0] : null;
 
         // ---- the screen as text
 
@@ -249,7 +268,8 @@ namespace AndroidHost
             foreach (var page in Platform.VisiblePages())
                 PrintPage(page);
             foreach (var dialog in AlertDialog.Showing)
-                output.WriteLine($"dialog: {dialog.Title} | {dialog.Message} " + string.Concat(dialog.Choices.Select(c => $"[{c}]")));
+                output.WriteLine("dialog: " + string.Join(" | ", new[] { dialog.Title, dialog.Message }.Where(t => !string.IsNullOrEmpty(t))) + " " +
+                    string.Concat(dialog.Choices.Select(c => $"[{c}]")));
             lock (AndroidDevice.OutsideApps)
                 foreach (var app in AndroidDevice.OutsideApps.Skip(outsideAppsShown))
                     output.WriteLine("outside app started: " + app);

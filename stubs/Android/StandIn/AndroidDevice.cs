@@ -39,8 +39,8 @@ namespace Android.StandIn
         }
 
         /// <summary>Runs the UI thread's messages until none is left, no request is in flight and nothing came for a
-        /// short while, at most maxMs; false when that time ran out.</summary>
-        public static bool RunUntilIdle(int maxMs = 15000)
+        /// short while (and at least minMs went by), at most maxMs; false when that time ran out.</summary>
+        public static bool RunUntilIdle(int maxMs = 15000, int minMs = 0)
         {
             var clock = Stopwatch.StartNew();
             var quietSince = clock.ElapsedMilliseconds;
@@ -56,7 +56,7 @@ namespace Android.StandIn
                 Frame?.Invoke();
                 if (ui.Queue.Count > 0 || HttpInFlight.Count > 0)
                     quietSince = clock.ElapsedMilliseconds;
-                else if (clock.ElapsedMilliseconds - quietSince > 120)
+                else if (clock.ElapsedMilliseconds - quietSince > 120 && clock.ElapsedMilliseconds >= minMs)
                     return true;
             }
             return false;
