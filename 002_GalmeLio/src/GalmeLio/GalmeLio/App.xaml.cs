@@ -45,6 +45,14 @@ namespace GalmeLio
             if (assigned && Preferences.Get("periodSelected", false))
             {
                 await Mvx.IoCProvider.Resolve<IBeaconService>().EnableBeaconAsync();
+                // the first time without the permission: the hint, then the system's request, then this check again
+                if (await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>() != PermissionStatus.Granted && !Preferences.ContainsKey("isLocationPermissionRequested"))
+                {
+                    Preferences.Set("isLocationPermissionRequested", true);
+                    await Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<ViewModels.Popup.LocationOnboardingPopupViewModel, ViewModels.Popup.LocationOnboardingArgs>(new ViewModels.Popup.LocationOnboardingArgs(
+                        async () => { await Permissions.RequestAsync<Permissions.LocationWhenInUse>(); ValidateRequiredPermissions(); }, ValidateRequiredPermissions));
+                    return;
+                }
                 if (await Permissions.CheckStatusAsync<Permissions.LocationAlways>() != PermissionStatus.Granted && await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>() != PermissionStatus.Granted)
                     await dialogService.ShowFullScreenDialog(new FullScreenDialogData("Problem_gps",
                         Localization.EnableGPSAlert,
