@@ -268,8 +268,8 @@ namespace AndroidHost
             foreach (var page in Platform.VisiblePages())
                 PrintPage(page);
             foreach (var dialog in AlertDialog.Showing)
-                output.WriteLine("dialog: " + string.Join(" | ", new[] { dialog.Title, dialog.Message }.Where(t => !string.IsNullOrEmpty(t))) + " " +
-                    string.Concat(dialog.Choices.Select(c => $"[{c}]")));
+                output.WriteLine("dialog: " + string.Join(" ", new[] { dialog.Title, dialog.Message, string.Concat(dialog.Choices.Select(c => $"[{c}]")) }
+                    .Where(t => !string.IsNullOrEmpty(t))));
             lock (AndroidDevice.OutsideApps)
                 foreach (var app in AndroidDevice.OutsideApps.Skip(outsideAppsShown))
                     output.WriteLine("outside app started: " + app);
@@ -283,7 +283,8 @@ namespace AndroidHost
         {
             var names = Names(page);
             var shown = Shown(page).ToList();
-            output.WriteLine($"== {(page is Rg.Plugins.Popup.Pages.PopupPage ? "popup " : "")}{page.Title} [{page.GetType().Name}{(page.StyleId == null ? "" : " " + page.StyleId)}]");
+            var kind = page is Rg.Plugins.Popup.Pages.PopupPage ? "popup" : null;
+            output.WriteLine($"== {string.Join(" ", new[] { kind, page.Title }.Where(t => !string.IsNullOrEmpty(t)))} [{page.GetType().Name}{(page.StyleId == null ? "" : " " + page.StyleId)}]");
             foreach (var e in shown)
             {
                 var name = NameOf(e, names);
