@@ -49,9 +49,8 @@ namespace Android.Content
 
     public class ComponentName : Java.Lang.Object
     {
-        public ComponentName(string package, string className) { PackageName = package; ClassName = className; }
+        public ComponentName(string package, string className) => PackageName = package;
         public string PackageName { get; }
-        public string ClassName { get; }
     }
 
     [Flags]
@@ -66,18 +65,16 @@ namespace Android.Content
 
         public string Action { get; private set; }
         public Android.Net.Uri Data { get; }
-        public ActivityFlags Flags { get; private set; }
         public ComponentName Component { get; private set; }
         /// <summary>The activity or service class of this app that the intent names.</summary>
         public Type ComponentType { get; }
 
         public Intent SetAction(string action) { Action = action; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public Intent SetFlags(ActivityFlags flags) => this;
         public Intent SetComponent(ComponentName component) { Component = component; return this; }
         public ComponentName ResolveActivity(PackageManager pm) => pm.ResolveActivity(this);
 
-        public override string ToString() =>
-            $"{Action?.Replace("android.intent.action.", "")} {Data}{(Component == null ? "" : " (" + Component.PackageName + ")")}";
+        public override string ToString() => $"{Action?.Replace("android.intent.action.", "")} {Data}";
     }
 }
 
@@ -89,11 +86,7 @@ namespace Android.Content.PM
         public string NonLocalizedLabel { get; set; }
     }
 
-    public class PackageInfo
-    {
-        public string PackageName { get; set; }
-        public string VersionName { get; set; }
-    }
+    public class PackageInfo { }
 
     /// <summary>The device has the market, a browser, the settings and the dialer, but no navigator app.</summary>
     public class PackageManager
@@ -109,9 +102,7 @@ namespace Android.Content.PM
         public Intent GetLaunchIntentForPackage(string packageName) => null;
 
         public PackageInfo GetPackageInfo(string packageName, int flags) =>
-            packageName == AndroidDevice.PackageName
-                ? new PackageInfo { PackageName = packageName, VersionName = Xamarin.Essentials.AppInfo.VersionString }
-                : throw new NameNotFoundException(packageName);
+            packageName == AndroidDevice.PackageName ? new PackageInfo() : throw new NameNotFoundException(packageName);
 
         internal ComponentName ResolveActivity(Intent intent) =>
             intent.ComponentType != null || !NavigatorSchemes.Contains(intent.Data?.Scheme)

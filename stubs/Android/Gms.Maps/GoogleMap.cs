@@ -3,187 +3,114 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Android.Graphics;
 using Android.StandIn;
 using Android.Views;
 using AndroidX.Fragment.App;
 using Android.Gms.Maps.Model;
 
-namespace Android.Gms.Maps
+namespace Android.Gms.Maps;
+
+public interface IOnMapReadyCallback
 {
-    public interface IOnMapReadyCallback
+    void OnMapReady(GoogleMap googleMap);
+}
+
+public class SupportMapFragment : Fragment
+{
+    readonly List<IOnMapReadyCallback> waiting = new List<IOnMapReadyCallback>();
+    GoogleMap map;
+
+    public static SupportMapFragment NewInstance() => new SupportMapFragment();
+
+    public void GetMapAsync(IOnMapReadyCallback callback)
     {
-        void OnMapReady(GoogleMap googleMap);
+        if (map != null) AndroidDevice.Post(() => callback.OnMapReady(map));
+        else waiting.Add(callback);
     }
 
-    public class SupportMapFragment : Fragment
+    protected override void OnAttached()
     {
-        readonly List<IOnMapReadyCallback> waiting = new List<IOnMapReadyCallback>();
-        GoogleMap map;
-
-        public static SupportMapFragment NewInstance() => new SupportMapFragment();
-
-        public void GetMapAsync(IOnMapReadyCallback callback)
-        {
-            if (map != null) AndroidDevice.Post(() => callback.OnMapReady(map));
-            else waiting.Add(callback);
-        }
-
-        protected override void OnAttached()
-        {
-            map = new GoogleMap(Container);
-            waiting.ForEach(c => AndroidDevice.Post(() => c.OnMapReady(map)));
-            waiting.Clear();
-        }
-    }
-
-    public class GoogleMap : Java.Lang.Object
-    {
-        static readonly List<GoogleMap> all = new List<GoogleMap>();
-
-        internal GoogleMap(View container)
-        {
-            Container = container;
-            lock (all) all.Add(this);
-        }
-
-        /// <summary>Every map made so far (the host shows those whose view is on screen).</summary>
-        public static IReadOnlyList<GoogleMap> All { get { lock (all) return all.ToList(); } }
-
-        public View Container { get; }
-        public List<Marker> Markers { get; } = new List<Marker>();
-        public CameraPosition Camera { get; private set; } = new CameraPosition(new LatLng(0, 0), 2);
-        public bool TrafficEnabled { get; set; }
-
-        public event EventHandler<CameraChangeEventArgs> CameraChange;
-        public event EventHandler<MarkerClickEventArgs> MarkerClick;
-
-        public void Clear() => Markers.Clear();
-
-        public Marker AddMarker(MarkerOptions options)
-        {
-            var marker = new Marker { Position = options.Position, Icon = options.Icon };
-            Markers.Add(marker);
-            return marker;
-        }
-
-        public void AnimateCamera(CameraUpdate update)
-        {
-            Camera = update.Position;
-            CameraChange?.Invoke(this, new CameraChangeEventArgs(Camera));
-        }
-
-        public void SetOnMapLoadedCallback(IOnMapLoadedCallback callback) => AndroidDevice.Post(callback.OnMapLoaded);
-
-        /// <summary>The host's tap on a marker.</summary>
-        public void Click(Marker marker) => MarkerClick?.Invoke(this, new MarkerClickEventArgs(marker));
-
-        public interface IOnMapLoadedCallback
-        {
-            void OnMapLoaded();
-        }
-
-        public class CameraChangeEventArgs : EventArgs
-        {
-            public CameraChangeEventArgs(CameraPosition position) => Position = position;
-            public CameraPosition Position { get; }
-        }
-
-        public class MarkerClickEventArgs : EventArgs
-        {
-            public MarkerClickEventArgs(Marker marker) => Marker = marker;
-            public Marker Marker { get; }
-            public bool Handled { get; set; } = true;
-        }
-    }
-
-    public class CameraUpdate : Java.Lang.Object
-    {
-        internal CameraUpdate(CameraPosition position) => Position = position;
-        internal CameraPosition Position { get; }
-    }
-
-    public static class CameraUpdateFactory
-    {
-        public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate(new CameraPosition(latLng, zoom));
-
-        /// <summary>The bounds' center, at the zoom that shows their larger span.</summary>
-        public static CameraUpdate NewLatLngBounds(LatLngBounds bounds, int padding)
-        {
-            var span = Math.Max(bounds.Northeast.Latitude - bounds.Southwest.Latitude, bounds.Northeast.Longitude - bounds.Southwest.Longitude);
-            var zoom = (float)Math.Clamp(Math.Log2(360 / Math.Max(span, 1e-6)) - 1, 2, 21);
-            return new CameraUpdate(new CameraPosition(bounds.Center, zoom));
-        }
+        map = new GoogleMap(Container);
+        waiting.ForEach(c => AndroidDevice.Post(() => c.OnMapReady(map)));
+        waiting.Clear();
     }
 }
 
-namespace Android.Gms.Maps.Model
+public class GoogleMap : Java.Lang.Object
 {
-    public class LatLng : Java.Lang.Object
+    static readonly List<GoogleMap> all = new List<GoogleMap>();
+
+    internal GoogleMap(View container)
     {
-        public LatLng(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
-        public double Latitude { get; }
-        public double Longitude { get; }
-        public override string ToString() => FormattableString.Invariant($"{Latitude:0.#####},{Longitude:0.#####}");
+        Container = container;
+        lock (all) all.Add(this);
     }
 
-    public class CameraPosition : Java.Lang.Object
+    /// <summary>Every map made so far (the host shows those whose view is on screen).</summary>
+    public static IReadOnlyList<GoogleMap> All { get { lock (all) return all.ToList(); } }
+
+    public View Container { get; }
+    public List<Marker> Markers { get; } = new List<Marker>();
+    public CameraPosition Camera { get; private set; } = new CameraPosition(new LatLng(0, 0), 2);
+    public bool TrafficEnabled { get; set; }
+
+    public event EventHandler<CameraChangeEventArgs> CameraChange;
+    public event EventHandler<MarkerClickEventArgs> MarkerClick;
+
+    public void Clear() => Markers.Clear();
+
+    public Marker AddMarker(MarkerOptions options)
     {
-        public CameraPosition(LatLng target, float zoom) { Target = target; Zoom = zoom; }
-        public LatLng Target { get; }
-        public float Zoom { get; }
+        var marker = new Marker { Position = options.Position, Icon = options.Icon };
+        Markers.Add(marker);
+        return marker;
     }
 
-    public class LatLngBounds : Java.Lang.Object
+    public void AnimateCamera(CameraUpdate update)
     {
-        public LatLngBounds(LatLng southwest, LatLng northeast) { Southwest = southwest; Northeast = northeast; }
-        public LatLng Southwest { get; }
-        public LatLng Northeast { get; }
-        public LatLng Center => new LatLng((Southwest.Latitude + Northeast.Latitude) / 2, (Southwest.Longitude + Northeast.Longitude) / 2);
-
-        public sealed class Builder : Java.Lang.Object
-        {
-            readonly List<LatLng> points = new List<LatLng>();
-
-            public Builder Include(LatLng point) { points.Add(point); return this; }
-
-            public LatLngBounds Build() => new LatLngBounds(
-                new LatLng(points.Min(p => p.Latitude), points.Min(p => p.Longitude)),
-                new LatLng(points.Max(p => p.Latitude), points.Max(p => p.Longitude)));
-        }
+        Camera = update.Position;
+        CameraChange?.Invoke(this, new CameraChangeEventArgs(Camera));
     }
 
-    /// <summary>A marker's icon: the drawable it shows and the texts drawn on it.</summary>
-    public class BitmapDescriptor : Java.Lang.Object
+    public void SetOnMapLoadedCallback(IOnMapLoadedCallback callback) => AndroidDevice.Post(callback.OnMapLoaded);
+
+    /// <summary>The host's tap on a marker.</summary>
+    public void Click(Marker marker) => MarkerClick?.Invoke(this, new MarkerClickEventArgs(marker));
+
+    public interface IOnMapLoadedCallback
     {
-        internal BitmapDescriptor(string name, IEnumerable<string> texts) { Name = name; Texts = texts.ToList(); }
-        public string Name { get; }
-        public IReadOnlyList<string> Texts { get; }
-        public override string ToString() => string.Join(" ", Texts.Prepend(Name).Where(t => !string.IsNullOrEmpty(t)));
+        void OnMapLoaded();
     }
 
-    public static class BitmapDescriptorFactory
+    public class CameraChangeEventArgs : EventArgs
     {
-        public static BitmapDescriptor FromResource(int resourceId) =>
-            new BitmapDescriptor(Android.Content.Res.Resources.App.GetResourceEntryName(resourceId), new string[0]);
-
-        public static BitmapDescriptor FromBitmap(Bitmap image) => new BitmapDescriptor(image.Name, image.Texts);
+        public CameraChangeEventArgs(CameraPosition position) => Position = position;
+        public CameraPosition Position { get; }
     }
 
-    public class MarkerOptions : Java.Lang.Object
+    public class MarkerClickEventArgs : EventArgs
     {
-        public LatLng Position { get; private set; }
-        public BitmapDescriptor Icon { get; private set; }
-
-        public MarkerOptions SetPosition(LatLng position) { Position = position; return this; }
-        public MarkerOptions SetIcon(BitmapDescriptor icon) { Icon = icon; return this; }
+        public MarkerClickEventArgs(Marker marker) => Marker = marker;
+        public Marker Marker { get; }
+        public bool Handled { get; set; } = true;
     }
+}
 
-    public class Marker : Java.Lang.Object
+public class CameraUpdate : Java.Lang.Object
+{
+    internal CameraUpdate(CameraPosition position) => Position = position;
+    internal CameraPosition Position { get; }
+}
+
+public static class CameraUpdateFactory
+{
+    public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate(new CameraPosition(latLng, zoom));
+
+    /// <summary>The bounds' center, at the zoom that shows their larger span.</summary>
+    public static CameraUpdate NewLatLngBounds(LatLngBounds bounds, int padding)
     {
-        public LatLng Position { get; set; }
-        public BitmapDescriptor Icon { get; set; }
-        public float Rotation { get; set; }
-        public bool Visible { get; set; } = true;
+        var span = Math.Max(bounds.Northeast.Latitude - bounds.Southwest.Latitude, bounds.Northeast.Longitude - bounds.Southwest.Longitude);
+        var zoom = (float)Math.Clamp(Math.Log2(360 / Math.Max(span, 1e-6)) - 1, 2, 21);
+        return new CameraUpdate(new CameraPosition(bounds.Center, zoom));
     }
 }

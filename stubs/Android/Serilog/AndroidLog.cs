@@ -5,21 +5,20 @@ using Serilog.Configuration;
 using Serilog.Core;
 using Serilog.Events;
 
-namespace Serilog
-{
-    public static class LoggerConfigurationXamarinExtensions
-    {
-        public static LoggerConfiguration AndroidLog(this LoggerSinkConfiguration sinkConfiguration) =>
-            sinkConfiguration.Sink(new LogcatSink());
+namespace Serilog;
 
-        sealed class LogcatSink : ILogEventSink
+public static class LoggerConfigurationXamarinExtensions
+{
+    public static LoggerConfiguration AndroidLog(this LoggerSinkConfiguration sinkConfiguration) =>
+        sinkConfiguration.Sink(new LogcatSink());
+
+    sealed class LogcatSink : ILogEventSink
+    {
+        public void Emit(LogEvent logEvent)
         {
-            public void Emit(LogEvent logEvent)
-            {
-                lock (this)
-                    File.AppendAllText(Path.Combine(Stubs.StubData.Folder, "logcat.txt"),
-                        $"{logEvent.Timestamp:HH:mm:ss.fff} {logEvent.Level} {logEvent.RenderMessage()}{logEvent.Exception}\n");
-            }
+            lock (this)
+                File.AppendAllText(Path.Combine(Stubs.StubData.Folder, "logcat.txt"),
+                    $"{logEvent.Timestamp:HH:mm:ss.fff} {logEvent.Level} {logEvent.RenderMessage()}{logEvent.Exception}\n");
         }
     }
 }

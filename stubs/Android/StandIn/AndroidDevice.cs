@@ -4,112 +4,94 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reactive;
 using System.Threading;
 
-namespace Android.StandIn
+namespace Android.StandIn;
+
+public static class AndroidDevice
 {
-    public static class AndroidDevice
+    static UiThread ui;
+
+    /// <summary>Package name, label and version name, as the app's manifest gives them (the host reads it).</summary>
+    public static string PackageName { get; set; } = "com.briredex.galmelio";
+    public static string Label { get; set; } = "GalmeLio";
+
+    /// <summary>Intents that no app on the device handles but an outside one (navigator, market, settings...).</summary>
+    public static List<string> OutsideApps { get; } = new List<string>();
+
+    /// <summary>Runs once each time the UI thread has nothing left to do (the Forms platform renders there).</summary>
+    public static event Action Frame;
+
+    /// <summary>Makes the calling thread the UI thread: posts and awaited continuations of UI code come back to it.</summary>
+    public static void BecomeUiThread()
     {
-        static UiThread ui;
+        ui = new UiThread();
+        SynchronizationContext.SetSynchronizationContext(ui);
+        HttpInFlight.Watch();
+    }
 
-        /// <summary>Package name, label and version name, as the app's manifest gives them (the host reads it).</summary>
-        public static string PackageName { get; set; } = "com.briredex.galmelio";
-        public static string Label { get; set; } = "GalmeLio";
+    public static bool IsUiThread => ui == null || ui.Thread == Thread.CurrentThread;
 
-        /// <summary>Intents that no app on the device handles but an outside one (navigator, market, settings...).</summary>
-        public static List<string> OutsideApps { get; } = new List<string>();
+    public static void Post(Action action)
+    {
+        if (ui == null) action();
+        else ui.Post(_ => action(), null);
+    }
 
-        /// <summary>Runs once each time the UI thread has nothing left to do (the Forms platform renders there).</summary>
-        public static event Action Frame;
-
-        /// <summary>Makes the calling thread the UI thread: posts and awaited continuations of UI code come back to it.</summary>
-        public static void BecomeUiThread()
+    /// <summary>Runs the UI thread's messages until none is left, no request is in flight and nothing came for a
+    /// short while (and at least minMs went by), at most maxMs; false when that time ran out.</summary>
+    public static bool RunUntilIdle(int maxMs = 15000, int minMs = 0)
+    {
+        var clock = Stopwatch.StartNew();
+        var quietSince = clock.ElapsedMilliseconds;
+        while (clock.ElapsedMilliseconds < maxMs)
         {
-            ui = new UiThread();
-            SynchronizationContext.SetSynchronizationContext(ui);
-            HttpInFlight.Watch();
-        }
-
-        public static bool IsUiThread => ui == null || ui.Thread == Thread.CurrentThread;
-
-        public static void Post(Action action)
-        {
-            if (ui == null) action();
-            else ui.Post(_ => action(), null);
-        }
-
-        /// <summary>Runs the UI thread's messages until none is left, no request is in flight and nothing came for a
-        /// short while (and at least minMs went by), at most maxMs; false when that time ran out.</summary>
-        public static bool RunUntilIdle(int maxMs = 15000, int minMs = 0)
-        {
-            var clock = Stopwatch.StartNew();
-            var quietSince = clock.ElapsedMilliseconds;
-            while (clock.ElapsedMilliseconds < maxMs)
+            if (ui.Queue.TryTake(out var message, 10))
             {
-                if (ui.Queue.TryTake(out var message, 10))
-                {
-                    try { message(); }
-                    catch (Exception e) { Console.Error.WriteLine("[crash] " + e); }
-                    quietSince = clock.ElapsedMilliseconds;
-                    continue;
-                }
-                Frame?.Invoke();
-                if (ui.Queue.Count > 0 || HttpInFlight.Count > 0)
-                    quietSince = clock.ElapsedMilliseconds;
-                else if (clock.ElapsedMilliseconds - quietSince > 120 && clock.ElapsedMilliseconds >= minMs)
-                    return true;
+                try { message(); }
+                catch (Exception e) { Console.Error.WriteLine("[crash] " + e); }
+                quietSince = clock.ElapsedMilliseconds;
+                continue;
             }
-            return false;
+            Frame?.Invoke();
+            if (ui.Queue.Count > 0 || HttpInFlight.Count > 0)
+                quietSince = clock.ElapsedMilliseconds;
+            else if (clock.ElapsedMilliseconds - quietSince > 120 && clock.ElapsedMilliseconds >= minMs)
+                return true;
         }
+        return false;
+    }
 
-        sealed class UiThread : SynchronizationContext
+    sealed class UiThread : SynchronizationContext
+    {
+        public readonly Thread Thread = Thread.CurrentThread;
+        public readonly BlockingCollection<Action> Queue = new BlockingCollection<Action>();
+
+        public override void Post(SendOrPostCallback d, object state) => Queue.Add(() => d(state));
+        public override SynchronizationContext CreateCopy() => this;
+    }
+
+    /// <summary>Counts the HTTP requests on their way (through the runtime's HttpClient diagnostics).</summary>
+    static class HttpInFlight
+    {
+        static int count;
+        static bool watching;
+        public static int Count => Volatile.Read(ref count);
+
+        public static void Watch()
         {
-            public readonly Thread Thread = Thread.CurrentThread;
-            public readonly BlockingCollection<Action> Queue = new BlockingCollection<Action>();
-
-            public override void Post(SendOrPostCallback d, object state) => Queue.Add(() => d(state));
-
-            public override void Send(SendOrPostCallback d, object state)
+            if (watching) return;
+            watching = true;
+            DiagnosticListener.AllListeners.Subscribe(listener =>
             {
-                if (Thread == Thread.CurrentThread) { d(state); return; }
-                using var done = new ManualResetEventSlim();
-                Queue.Add(() => { try { d(state); } finally { done.Set(); } });
-                done.Wait();
-            }
-
-            public override SynchronizationContext CreateCopy() => this;
-        }
-
-        /// <summary>Counts the HTTP requests on their way (through the runtime's HttpClient diagnostics).</summary>
-        static class HttpInFlight
-        {
-            static int count;
-            static bool watching;
-            public static int Count => Volatile.Read(ref count);
-
-            public static void Watch()
-            {
-                if (watching) return;
-                watching = true;
-                DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
-                {
-                    if (listener.Name == "HttpHandlerDiagnosticListener")
-                        listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
-                        {
-                            if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref count);
-                            else if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref count);
-                        }), name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
-                }));
-            }
-        }
-
-        sealed class Observer<T> : IObserver<T>
-        {
-            readonly Action<T> next;
-            public Observer(Action<T> next) => this.next = next;
-            public void OnNext(T value) => next(value);
-            public void OnError(Exception error) { }
-            public void OnCompleted() { }
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(Observer.Create<KeyValuePair<string, object>>(e =>
+                    {
+                        if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref count);
+                        else if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref count);
+                    }), name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
+            });
         }
     }
 }

@@ -1,10 +1,9 @@
 // Stand-in for Mono.Android's Android.Text.Method transformation methods (password dots).
-namespace Android.Text.Method
-{
-    public interface ITransformationMethod { }
+namespace Android.Text.Method;
 
-    public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
-    {
-        public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
-    }
+public interface ITransformationMethod { }
+
+public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
+{
+    public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
 }

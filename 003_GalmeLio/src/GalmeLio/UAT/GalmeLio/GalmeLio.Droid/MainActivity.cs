@@ -8,7 +8,7 @@ using Plugin.CurrentActivity;
 
 namespace GalmeLio.Droid
 {
-    [Activity(Label = "GalmeLio", Icon = "@mipmap/icon", Theme = "@style/MainTheme", MainLauncher = true)]
+    [Activity(Label = "GalmeLio", MainLauncher = true)]
     public class MainActivity : MvxFormsAppCompatActivity<Setup, CoreApp, App>
     {
         protected override void OnCreate(Bundle savedInstanceState)
