@@ -40,7 +40,7 @@ namespace GalmeLio
             var result = await userNetworkService.GetVehilceInfo();
             if (result.Status == NetworkReponseStatus.NoConnection)
                 return false;
-            if (result.Status != NetworkReponseStatus.Success && result.Data?.Status != VehicleStatus.DriverAssigned)
+            if (result.Status == NetworkReponseStatus.Success && result.Data?.Status == VehicleStatus.DriverAssigned)
             {
                 var transitInfo = (await transitInfotorage.GetAllAsync()).FirstOrDefault();
                 if (transitInfo == null)
