@@ -120,8 +120,7 @@ sealed class Session
                 ran.ForEach(r => Say("work " + r));
                 break;
             case "back":
-                if (Activity.Foreground == null) Say("the app is closed");
-                else if (!Blocked()) Activity.Foreground.OnBackPressed();
+                if (!Blocked()) Activity.Foreground.OnBackPressed();
                 break;
             default: Say("unknown command; " + DeviceHost.Usage); break;
         }
@@ -165,9 +164,9 @@ sealed class Session
 
     bool Blocked()
     {
-        if (AlertDialog.Showing.LastOrDefault()?.Choices.Any() != true) return false;
-        Say("a dialog is open: answer it");
-        return true;
+        var why = Activity.Foreground == null ? "the app is closed" : AlertDialog.Showing.LastOrDefault()?.Choices.Any() == true ? "a dialog is open: answer it" : null;
+        if (why != null) Say(why);
+        return why != null;
     }
 
     void Tap(string target)
@@ -222,7 +221,8 @@ sealed class Session
             (entry as Entry)?.SendCompleted();
             return;
         }
-        Say("no entry on screen is called so");
+        if (entries.Count == 1) entries[0].Text = string.Join(' ', words); // the only entry on screen
+        else Say("no entry on screen is called so");
     }
 
     void Pick(string[] words)
