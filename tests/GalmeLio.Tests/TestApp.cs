@@ -37,6 +37,8 @@ namespace GalmeLio.Tests
             api ??= backend.Urls.First();
         }
 
+        public static void StopBackend() => backend.StopAsync().GetAwaiter().GetResult();
+
         /// <summary>A device that has never run the app: its own data folder.</summary>
         public static void FreshDevice()
         {
