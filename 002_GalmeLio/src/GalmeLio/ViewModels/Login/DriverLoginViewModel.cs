@@ -149,10 +149,11 @@ namespace GalmeLio.ViewModels.Login
         {
             IsBusy = true;
             var loginResult = await authService.LoginAsync(Username, Password, Plate);
+            if (authService.IsAuthorized())
+                await userService.LoadDriverProfile();
             if (loginResult.IsSuccessful)
             {
                 Analytics.TrackEvent(Events.Login_S);
-                await userService.LoadDriverProfile();
                 await Navigation.Navigate<SelectPeriodViewModel>();
             }
             else
