@@ -37,6 +37,9 @@ namespace GalmeLio.Tests
             api ??= backend.Urls.First();
         }
 
+        /// <summary>Stops the backend: the app finds no server until the next FreshBackend.</summary>
+        public static void StopBackend() => backend?.StopAsync().GetAwaiter().GetResult();
+
         /// <summary>A device that has never run the app: its own data folder.</summary>
         public static void FreshDevice()
         {
