@@ -71,6 +71,9 @@ sealed class Session
         for (var line = input.ReadLine(); line != null && line.Trim() != "quit"; line = input.ReadLine())
             if (line.Trim().Length > 0 && !line.TrimStart().StartsWith("#"))
                 Step(line.Trim(), () => Do(line.Trim()));
+        // quitting ends the app's process: its activity closes (the app sleeps) and its dialogs go with it
+        while (Activity.Foreground is Activity open) open.Finish();
+        foreach (var dialog in AlertDialog.Showing) dialog.Dismiss();
         output.Flush();
     }
 

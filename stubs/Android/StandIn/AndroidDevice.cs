@@ -4,7 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Reactive;
+using System.Diagnostics.Tracing;
 using System.Threading;
 
 namespace Android.StandIn;
@@ -72,26 +72,25 @@ public static class AndroidDevice
         public override SynchronizationContext CreateCopy() => this;
     }
 
-    /// <summary>Counts the HTTP requests on their way (through the runtime's HttpClient diagnostics).</summary>
-    static class HttpInFlight
+    /// <summary>Counts the HTTP requests on their way (through the runtime's HttpClient telemetry, told on the sending
+    /// thread: a handler's first request sets the handler up on another thread before its diagnostics see it).</summary>
+    sealed class HttpInFlight : EventListener
     {
         static int count;
-        static bool watching;
+        static HttpInFlight watcher;
         public static int Count => Volatile.Read(ref count);
 
-        public static void Watch()
+        public static void Watch() => watcher ??= new HttpInFlight();
+
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            if (watching) return;
-            watching = true;
-            DiagnosticListener.AllListeners.Subscribe(listener =>
-            {
-                if (listener.Name == "HttpHandlerDiagnosticListener")
-                    listener.Subscribe(Observer.Create<KeyValuePair<string, object>>(e =>
-                    {
-                        if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref count);
-                        else if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref count);
-                    }), name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
-            });
+            if (source.Name == "System.Net.Http") EnableEvents(source, EventLevel.Informational);
+        }
+
+        protected override void OnEventWritten(EventWrittenEventArgs e)
+        {
+            if (e.EventName == "RequestStart") Interlocked.Increment(ref count);
+            else if (e.EventName == "RequestStop") Interlocked.Decrement(ref count);
         }
     }
 }
