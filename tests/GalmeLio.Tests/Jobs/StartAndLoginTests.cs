@@ -11,14 +11,17 @@ namespace GalmeLio.Tests.Jobs
     /// <summary>Jobs 1-4 through the host: start routing, driver login, shuttle check-in, select period.</summary>
     public class StartAndLoginTests
     {
-        /// <summary>Logs in with the plate; the open dialog answered, as a dialog stays open into the next start.</summary>
-        static string[] LoginWith(string plate) => TestApp.Login.Select(c => c.Replace("AB-123-CD", plate)).Append("answer OK").ToArray();
+        static string[] LoginWith(string plate) => TestApp.Login.Select(c => c.Replace("AB-123-CD", plate)).ToArray();
 
         /// <summary>The screen printed right after the launch.</summary>
         static string Launched(string screens) => screens.Split("\n> ")[1];
 
         /// <summary>The screen printed after the first command that starts so.</summary>
         static string After(string screens, string command) => screens.Split("\n> ").First(s => s.StartsWith(command));
+
+        /// <summary>A vehicle as the backend keeps it.</summary>
+        static System.Text.Json.JsonElement Vehicle(string plate) =>
+            TestApp.BackendState().GetProperty("vehicles").EnumerateArray().First(v => v.GetProperty("licensePlate").GetString() == plate);
 
         /// <summary>The backend's seed, changed, in a file of its own.</summary>
         static string Seed(Action<JsonNode> change)
@@ -38,7 +41,7 @@ namespace GalmeLio.Tests.Jobs
 
             var login = TestApp.Run(LoginWith("EF-456-GH"));
             Assert.Contains("[DriverLoginPage]", Launched(login));
-            Assert.Contains("dialog: Warning Currently unavailable due to maintenance.", After(login, "tap LoginButton"));
+            Assert.Contains("dialog: Warning Currently unavailable due to maintenance.", TestApp.LastScreen(login));
 
             var checkIn = TestApp.Run("type Vehicle Number AB-123-CD", "tap Confirm", "answer OK");
             Assert.Contains("[ManualCheckinPage]", Launched(checkIn));
@@ -78,18 +81,18 @@ namespace GalmeLio.Tests.Jobs
             TestApp.FreshDevice();
             TestApp.FreshBackend();
 
-            var wrong = TestApp.Run(LoginWith("AB-123-CD").Select(c => c.Replace("galme2024", "wrong")).ToArray());
-            Assert.Contains("dialog: Warning Incorrect combination of username and password. Please, try again.", After(wrong, "tap LoginButton"));
+            var wrong = TestApp.Run(TestApp.Login.Select(c => c.Replace("galme2024", "wrong")).ToArray());
+            Assert.Contains("dialog: Warning Incorrect combination of username and password. Please, try again.", TestApp.LastScreen(wrong));
 
             TestApp.FreshBackend(Seed(s => s["minAppVersion"] = "9.0.0"));
-            var outdated = TestApp.Run(LoginWith("AB-123-CD"));
-            Assert.Contains("dialog: Warning Application version 1.0.0 is outdated, please update to 9.0.0 or later", After(outdated, "tap LoginButton"));
+            var outdated = TestApp.Run(TestApp.Login);
+            Assert.Contains("dialog: Warning Application version 1.0.0 is outdated, please update to 9.0.0 or later", TestApp.LastScreen(outdated));
 
             try
             {
                 TestApp.StopBackend();
-                var offline = TestApp.Run(LoginWith("AB-123-CD"));
-                Assert.Contains("dialog: Warning Check your internet connection.", After(offline, "tap LoginButton"));
+                var offline = TestApp.Run(TestApp.Login);
+                Assert.Contains("dialog: Warning Check your internet connection.", TestApp.LastScreen(offline));
             }
             finally { TestApp.FreshBackend(); }
         }
@@ -101,7 +104,7 @@ namespace GalmeLio.Tests.Jobs
             TestApp.FreshBackend();
 
             var taken = TestApp.Run(LoginWith("NP-012-QR"));
-            Assert.Contains("dialog: Warning Check-in failed: shuttle already in use by other driver.", After(taken, "tap LoginButton"));
+            Assert.Contains("dialog: Warning Check-in failed: shuttle already in use by other driver.", TestApp.LastScreen(taken));
 
             var screens = TestApp.Run("tap Scan Shuttle Code", "scan ZZ-999-ZZ", "answer OK", "scan EF-456-GH", "answer OK",
                 "scan JK-789-LM", "answer OK", "scan AB-123-CD", "answer OK");
@@ -115,9 +118,6 @@ namespace GalmeLio.Tests.Jobs
             Assert.Contains("[DriverLoginPage]", TestApp.LastScreen(TestApp.Run("tap Log Out")));
             Assert.Null(Vehicle("AB-123-CD").GetProperty("driver").GetString());
         }
-
-        static System.Text.Json.JsonElement Vehicle(string plate) =>
-            TestApp.BackendState().GetProperty("vehicles").EnumerateArray().First(v => v.GetProperty("licensePlate").GetString() == plate);
 
         [Fact]
         public void PeriodsListTheCurrentFirstAndThePickedOneOpensItsTrips()
