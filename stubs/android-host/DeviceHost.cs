@@ -103,7 +103,7 @@ sealed class Session
             case "type": Type(words); break;
             case "pick": Pick(words); break;
             case "answer":
-                if (AlertDialog.Showing.LastOrDefault()?.Answer(rest) != true) Say("no dialog offers " + rest);
+                if (AlertDialog.Showing.LastOrDefault(d => d.Choices.Any())?.Answer(rest) != true) Say("no dialog offers " + rest); // one without buttons goes by itself
                 break;
             case "scan":
                 if (!BarcodeScanner.Scan(rest)) Say("no scanner on screen took the code");
@@ -157,7 +157,7 @@ sealed class Session
     {
         Label l => l.Text ?? string.Concat(l.FormattedText?.Spans.Select(s => s.Text) ?? Enumerable.Empty<string>()),
         Button b => b.Text,
-        MenuItem m => m.Text,
+        MenuItem m => m.Text ?? (m.IconImageSource as FileImageSource)?.File,
         TextCell c => c.Text,
         _ => null,
     };
@@ -176,7 +176,8 @@ sealed class Session
         bool Match(string s) => string.Equals(s?.Trim(), target, StringComparison.OrdinalIgnoreCase);
         var shown = Shown(page).ToList();
         var reachable = shown.SelectMany(e => e is ViewCell c ? Shown(c.View).Prepend(c) : new[] { e }).ToList();
-        var element = reachable.FirstOrDefault(e => Match(NameOf(e, names))) ?? reachable.FirstOrDefault(e => Match(TextOf(e)));
+        var element = reachable.FirstOrDefault(e => Match(NameOf(e, names))) ?? reachable.FirstOrDefault(e => Match(TextOf(e)))
+            ?? (Match("switch") && reachable.OfType<Switch>().Count() == 1 ? reachable.OfType<Switch>().First() : null); // the only switch on screen
         if (element == null)
         {
             var marker = MapsOn(shown).SelectMany(m => m.Markers.Select(k => (Map: m, Marker: k))).FirstOrDefault(k => Match(k.Marker.Icon?.ToString()));
