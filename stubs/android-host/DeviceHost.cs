@@ -55,6 +55,7 @@ sealed class Session
     public void Play(TextReader input, string api)
     {
         BaseNetworkService.SetGlobalRoot(api);
+        System.Net.Http.HttpClient.DefaultProxy = Connectivity.Proxy; // net off cuts the app's requests
         var app = Assembly.Load("GalmeLio.Droid");
         using (var stream = app.GetManifestResourceStream("AndroidManifest.xml"))
         {

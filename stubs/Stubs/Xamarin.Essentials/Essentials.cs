@@ -78,6 +78,16 @@ namespace Xamarin.Essentials
             access = value;
             ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(value));
         }
+
+        /// <summary>The device's HTTP proxy (the host makes it HttpClient.DefaultProxy): with the network off, requests fail.</summary>
+        public static readonly System.Net.IWebProxy Proxy = new NetworkSwitch();
+
+        sealed class NetworkSwitch : System.Net.IWebProxy
+        {
+            public System.Net.ICredentials Credentials { get; set; }
+            public Uri GetProxy(Uri destination) => new Uri("http://127.0.0.1:0"); // no route: the request fails at once
+            public bool IsBypassed(Uri host) => access == NetworkAccess.Internet;
+        }
     }
 }
 
