@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android's Android.Content (Context, ContextWrapper, Intent, ComponentName; Context is also the type
-// that the camera binding (001) takes), Android.Content.PM (PackageManager with no navigator app installed) and Android.Content.Res.
+// that the camera binding (001) takes), Android.Content.PM (PackageManager: no navigator app until one is installed from
+// its market page) and Android.Content.Res.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +35,8 @@ namespace Android.Content
         {
             if (intent.ComponentType != null) AndroidDevice.Post(() => Activity.Launch(intent.ComponentType, intent));
             else lock (AndroidDevice.OutsideApps) AndroidDevice.OutsideApps.Add(intent.ToString());
+            if (intent.Data?.Scheme == "market") // the user installs the app that the market page shows
+                PackageManager.Installed.Change(p => p[intent.Data.ToString().Split("id=")[1]] = "");
         }
 
         public virtual ComponentName StartService(Intent intent)
@@ -88,10 +91,12 @@ namespace Android.Content.PM
 
     public class PackageInfo { }
 
-    /// <summary>The device has the market, a browser, the settings and the dialer, but no navigator app.</summary>
+    /// <summary>The device has the market, a browser, the settings and the dialer, but no navigator app
+    /// until the user installs one from its market page (kept in the data folder).</summary>
     public class PackageManager
     {
         internal static readonly PackageManager Device = new PackageManager();
+        internal static readonly Stubs.StubData.FileDictionary Installed = new Stubs.StubData.FileDictionary("packages");
         static readonly string[] NavigatorSchemes = { "waze", "google.navigation" };
 
         public class NameNotFoundException : Exception
@@ -99,10 +104,11 @@ namespace Android.Content.PM
             public NameNotFoundException(string name) : base(name) { }
         }
 
-        public Intent GetLaunchIntentForPackage(string packageName) => null;
+        public Intent GetLaunchIntentForPackage(string packageName) =>
+            Installed.Load().ContainsKey(packageName) ? new Intent(Intent.ActionView, null).SetComponent(new ComponentName(packageName, "")) : null;
 
         public PackageInfo GetPackageInfo(string packageName, int flags) =>
-            packageName == AndroidDevice.PackageName ? new PackageInfo() : throw new NameNotFoundException(packageName);
+            packageName == AndroidDevice.PackageName || Installed.Load().ContainsKey(packageName) ? new PackageInfo() : throw new NameNotFoundException(packageName);
 
         internal ComponentName ResolveActivity(Intent intent) =>
             intent.ComponentType != null || !NavigatorSchemes.Contains(intent.Data?.Scheme)
