@@ -151,6 +151,9 @@ namespace GalmeLio.Core.Services.Trips
             var tripDetailsResult = (await networkService.GetTripDetailsAsync(new List<string> { tripId })).First();
             if (tripDetailsResult.IsSuccessful)
             {
+                var ind = 0;
+                tripDetailsResult.Data.Stops = tripDetailsResult.Data.Stops.Where(s => s.Value.StopStatus != StopCompletionStatus.Cancelled)
+                    .OrderBy(s => s.Value.StopNumber).Select(s => { s.Value.StopNumber = ind++; return s; }).ToDictionary(s => s.Key, s => s.Value);
                 await detailsStorage.Update(tripDetailsResult.Data, false);
                 return Result<TripDetails, ErrorServiceResponse>.Success(tripDetailsResult.Data);
             }
