@@ -72,6 +72,7 @@ sealed class Session
         for (var line = input.ReadLine(); line != null && line.Trim() != "quit"; line = input.ReadLine())
             if (line.Trim().Length > 0 && !line.TrimStart().StartsWith("#"))
                 Step(line.Trim(), () => Do(line.Trim()));
+        while (Activity.Foreground is Activity open) open.Finish(); // quit: the app is closed (stopped, OnSleep), not left for the next start to stop
         output.Flush();
     }
 
