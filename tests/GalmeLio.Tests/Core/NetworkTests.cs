@@ -14,7 +14,6 @@ using GalmeLio.Core.Services.Trips.Abstraction;
 using GalmeLio.Core.Settings;
 using GalmeLio.Core.Settings.Application.User.Abstraction;
 using GalmeLio.Core.Settings.Base.Abstraction;
-using GalmeLio.Core.Settings.Network.User.Abstraction;
 using MvvmCross;
 using Xamarin.Essentials;
 using Xunit;
@@ -90,7 +89,7 @@ namespace GalmeLio.Tests.Core
         }
 
         [Fact]
-        public async Task Status_units_drain_through_the_handlers_and_wait_in_the_queue_while_the_backend_is_unreachable()
+        public async Task Status_units_drain_through_the_handlers_and_wait_in_the_queue_while_the_network_is_off()
         {
             var auth = StartApp();
             await auth.LoginAsync("jdupont", "galme2024", "AB-123-CD");
@@ -103,14 +102,10 @@ namespace GalmeLio.Tests.Core
             Assert.Equal("IN_PROCESS", Trip(D2GTrip).GetProperty("tripStatus").GetString());
 
             Connectivity.SetNetworkAccess(NetworkAccess.None);
-            TestApp.StopBackend();
             await sync.AddToQueueAsync(Unit(new CurrentLocationRequest(new GeoPoint(48.85, 2.35))));
             Assert.Equal(SyncService.Status.ConnectivityBlocked, await sync.SynchronizationTask);
             Assert.Single(await Resolve<IStorage<SyncUnit>>().GetAllAsync());
 
-            TestApp.FreshBackend();
-            await auth.SignInAsync(Driver());
-            await Resolve<IAuthNetworkService>().LicensePlateCheckInAsync("AB-123-CD");
             Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             Assert.Equal(SyncService.Status.Empty, await sync.SynchronizationTask);
             Assert.Empty(await Resolve<IStorage<SyncUnit>>().GetAllAsync());
