@@ -98,12 +98,12 @@ namespace GalmeLio.Tests.Jobs
             TestApp.FreshBackend();
             TestApp.FreshDevice();
             string[] navigate(string app) => new[] { "tap Please select your navigator!", "answer " + app };
-            var screens = TestApp.Run(OnD2G.Append("tap Comments").Append("answer OK").Append("tap next_task 0").Append("answer OK")
+            var screens = TestApp.Run(OnD2G.Append("tap Comments").Append("answer OK").Append("tap next_task 1").Append("answer OK")
                 .Concat(navigate("Waze")).Append("answer PLAY MARKET").Concat(navigate("TomTom")).Append("answer PLAY MARKET")
                 .Concat(navigate("TomTom")).Append("tap switch").Append("tap Continue").Concat(navigate("TomTom")).Append("tap Report Bus Arrival").ToArray());
             Assert.Contains("label: 15 Rue de Rivoli, 75004 Paris\nlabel: Num of Passengers:\nlabel: 2\nlabel: Num of Infants:\nlabel: 1\nlabel: Num of Luggage:\nlabel: 2", After(screens, "tap Start Now"));
             Assert.Contains("dialog: Comments Camille Bernard: Baby seat needed", After(screens, "tap Comments"));
-            Assert.Contains("dialog: 15 Rue de Rivoli, 75004 Paris\nArrival Time: ", After(screens, "tap next_task 0"));
+            Assert.Contains("dialog: 15 Rue de Rivoli, 75004 Paris\nArrival Time: ", After(screens, "tap next_task 1"));
             Assert.Contains("dialog: There is no Waze app installed. [PLAY MARKET][CANCEL]", After(screens, "answer Waze"));
             Assert.Contains("outside app started: VIEW market://details?id=com.waze", After(screens, "answer PLAY MARKET"));
             Assert.Contains("dialog: There is no TomTomGO app installed. [PLAY MARKET][CANCEL]", After(screens, "answer TomTom"));
@@ -161,7 +161,7 @@ namespace GalmeLio.Tests.Jobs
             Assert.Contains("[2] Lea Laurent | Booking No: | 517320 | Num of Passengers: | 3 | Status: | Assigned", After(screens, "tap Confirm"));
             Assert.Contains("dialog: Cannot trip because of no passengers [CONFIRM][CANCEL]", After(screens, "tap Report Bus Departure"));
             Assert.Contains("label: 22 Rue de Vaugirard, 75006 Paris", After(screens, "answer CONFIRM"));
-            Assert.Contains("markers: vehicle_pin at 0,0; completed_flight at 48.7233,2.3795; next_task 2 at 48.849,2.337\n", After(screens, "answer CONFIRM"));
+            Assert.Contains("markers: vehicle_pin at 0,0; completed_flight at 48.7233,2.3795; next_task 1 at 48.849,2.337\n", After(screens, "answer CONFIRM"));
             Assert.Contains("== Drop Off Passengers (1/1) [StopPage]", After(screens, "tap Report Bus Arrival", 2));
             Assert.Contains("button: Complete Trip", After(screens, "tap Report Bus Arrival", 2));
             Assert.Contains("[0] Completed | Orly Airport Terminal 4 - Paris East | ", TestApp.LastScreen(screens));

@@ -107,7 +107,7 @@ namespace GalmeLio.ViewModels.Trips
         {
             
             return new CustomMapMarker(Guid.Empty, new Point(double.Parse(stop.StopLatitude, System.Globalization.CultureInfo.InvariantCulture), double.Parse(stop.StopLongitude, System.Globalization.CultureInfo.InvariantCulture)),
-                stop.BookingId.HasValue ? DestinationPoint.Halt : DestinationPoint.Airport, false, (int) stop.StopNumber - (TripDetails.TripType == TripType.D2G ? 1 : 0));
+                stop.BookingId.HasValue ? DestinationPoint.Halt : DestinationPoint.Airport, false, (int) stop.StopNumber - (TripDetails.TripType == TripType.G2D ? 1 : 0));
         }
 
         private Command departCommand;

@@ -210,7 +210,7 @@ namespace GalmeLio.ViewModels.OnTrip
                     double.Parse(stop.StopLongitude, CultureInfo.InvariantCulture)),
                 stop.BookingId != null ? DestinationPoint.Halt : DestinationPoint.Airport,
                 stop.StopId == Stop.StopId,
-                (int)stop.StopNumber - (TripDetails.TripType == TripType.D2G ? 1 : 0),
+                (int)stop.StopNumber - (TripDetails.TripType == TripType.G2D ? 1 : 0),
                 stop.StopStatus == StopCompletionStatus.Departed);
         }
 
