@@ -72,7 +72,7 @@ public static class AndroidDevice
         public override SynchronizationContext CreateCopy() => this;
     }
 
-    /// <summary>Counts the HTTP requests on their way (through the runtime's HttpClient diagnostics).</summary>
+    /// <summary>Counts the HTTP requests on their way (through the runtime's HttpClient diagnostics); offline, fails them.</summary>
     static class HttpInFlight
     {
         static int count;
@@ -88,6 +88,8 @@ public static class AndroidDevice
                 if (listener.Name == "HttpHandlerDiagnosticListener")
                     listener.Subscribe(Observer.Create<KeyValuePair<string, object>>(e =>
                     {
+                        if (e.Key == "System.Net.Http.Request" && Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
+                            throw new System.Net.Http.HttpRequestException("the device is offline"); // the host's "net off": no request goes out
                         if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref count);
                         else if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref count);
                     }), name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
