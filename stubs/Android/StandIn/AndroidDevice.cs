@@ -39,7 +39,8 @@ public static class AndroidDevice
         else ui.Post(_ => action(), null);
     }
 
-    /// <summary>Runs the UI thread's messages until none is left, no request is in flight and nothing came for a
+    /// <summary>Runs the UI thread's messages until none is left, no request is in flight, no work waits for the thread
+    /// pool (a cold start may keep it short of threads) and nothing came for a
     /// short while (and at least minMs went by), at most maxMs; false when that time ran out.</summary>
     public static bool RunUntilIdle(int maxMs = 15000, int minMs = 0)
     {
@@ -55,7 +56,7 @@ public static class AndroidDevice
                 continue;
             }
             Frame?.Invoke();
-            if (ui.Queue.Count > 0 || HttpInFlight.Count > 0)
+            if (ui.Queue.Count > 0 || HttpInFlight.Count > 0 || ThreadPool.PendingWorkItemCount > 0)
                 quietSince = clock.ElapsedMilliseconds;
             else if (clock.ElapsedMilliseconds - quietSince > 120 && clock.ElapsedMilliseconds >= minMs)
                 return true;
