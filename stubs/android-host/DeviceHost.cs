@@ -71,6 +71,7 @@ sealed class Session
         for (var line = input.ReadLine(); line != null && line.Trim() != "quit"; line = input.ReadLine())
             if (line.Trim().Length > 0 && !line.TrimStart().StartsWith("#"))
                 Step(line.Trim(), () => Do(line.Trim()));
+        AndroidDevice.EndProcess();
         output.Flush();
     }
 

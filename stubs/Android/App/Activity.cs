@@ -103,6 +103,8 @@ public abstract class Service : ContextWrapper
         service.OnStartCommand(intent, 0, ++service.startId);
     }
 
+    internal static void StopAll() => running.Keys.ToList().ForEach(type => Stop(type));
+
     internal static bool Stop(Type type)
     {
         if (!running.Remove(type, out var service)) return false;

@@ -39,6 +39,15 @@ public static class AndroidDevice
         else ui.Post(_ => action(), null);
     }
 
+    /// <summary>The app's process ends (the host quits): its dialogs close, its activities finish and its services stop,
+    /// so that a next launch starts anew.</summary>
+    public static void EndProcess()
+    {
+        foreach (var dialog in App.AlertDialog.Showing) dialog.Dismiss();
+        while (App.Activity.Foreground is App.Activity open) open.Finish();
+        App.Service.StopAll();
+    }
+
     /// <summary>Runs the UI thread's messages until none is left, no request is in flight, no work waits for the thread
     /// pool (a cold start may keep it short of threads) and nothing came for a
     /// short while (and at least minMs went by), at most maxMs; false when that time ran out.</summary>
