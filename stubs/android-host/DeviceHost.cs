@@ -26,7 +26,7 @@ namespace AndroidHost;
 public static class DeviceHost
 {
     public const string Usage = "commands: tap <x:Name or text> | type <x:Name or placeholder> <text> | pick <list x:Name or index> <item index> | " +
-        "answer <button text> | scan <code> | gps <lat> <lon> | net on|off | work | back | quit";
+        "answer <button text> | scan <code> | gps <lat> <lon> | net on|off | deny location|camera | work | back | quit";
 
     public static int Main(string[] args)
     {
@@ -115,6 +115,11 @@ sealed class Session
                 settleMs = 1500;
                 break;
             case "net": Connectivity.SetNetworkAccess(rest == "off" ? NetworkAccess.None : NetworkAccess.Internet); break;
+            case "deny" when rest == "camera": Permissions.SetDenied<Permissions.Camera>(true); break;
+            case "deny" when rest == "location":
+                Permissions.SetDenied<Permissions.LocationWhenInUse>(true);
+                Permissions.SetDenied<Permissions.LocationAlways>(true);
+                break;
             case "work":
                 var ran = WorkManager.RunEnqueued();
                 if (ran.Count == 0) Say("no work enqueued");

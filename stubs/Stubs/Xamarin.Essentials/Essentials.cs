@@ -101,20 +101,15 @@ namespace Xamarin.Essentials
         public class LocationWhenInUse : BasePermission { }
         public class LocationAlways : BasePermission { }
 
-        static readonly HashSet<Type> denied = new HashSet<Type>();
+        /// <summary>The denied ones, kept in the data folder as the device keeps them over a restart.</summary>
+        static readonly StubData.FileDictionary denied = new StubData.FileDictionary("permissions");
 
         /// <summary>Called by the host: the user denies (or grants again) a permission, e.g. SetDenied&lt;Camera&gt;(true).</summary>
-        public static void SetDenied<TPermission>(bool isDenied) where TPermission : BasePermission
-        {
-            lock (denied)
-                if (isDenied) denied.Add(typeof(TPermission)); else denied.Remove(typeof(TPermission));
-        }
+        public static void SetDenied<TPermission>(bool isDenied) where TPermission : BasePermission =>
+            denied.Change(d => { if (isDenied) d[typeof(TPermission).Name] = "denied"; else d.Remove(typeof(TPermission).Name); });
 
-        public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new()
-        {
-            lock (denied)
-                return Task.FromResult(denied.Contains(typeof(TPermission)) ? PermissionStatus.Denied : PermissionStatus.Granted);
-        }
+        public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new() =>
+            Task.FromResult(denied.Load().ContainsKey(typeof(TPermission).Name) ? PermissionStatus.Denied : PermissionStatus.Granted);
 
         public static Task<PermissionStatus> RequestAsync<TPermission>() where TPermission : BasePermission, new() =>
             CheckStatusAsync<TPermission>();
