@@ -76,6 +76,7 @@ public static class BackendApp
         Handle(app, "PATCH", V + "/return-to-base", (u, b, c) => s.ReturnToBase(u, b));
         Handle(app, "PATCH", V + "/arrive-to-base", (u, b, c) => s.ArriveToBase(u, b));
         Handle(app, "GET", "/debug/state", (u, b, c) => s.DebugState());
+        Handle(app, "POST", "/debug/trips/{tripId}/cancel", (u, b, c) => s.CancelTrip(R(c, "tripId"))); // the operator cancels a trip
         app.MapFallback((HttpContext c) => Store.Error(c.Request.Path, new ApiError(404, "NOT_FOUND", $"No endpoint {c.Request.Method} {c.Request.Path}")));
     }
 

@@ -469,6 +469,14 @@ public class Store
         return PeriodJson(p);
     }
 
+    public object CancelTrip(string tripId)
+    {
+        var t = seed.Vehicles.SelectMany(v => v.Trips).FirstOrDefault(x => Same(x.TripId, tripId)) ?? throw NotFound("D2G_DRIVER_TRIP_NOT_FOUND", $"No trip {tripId}");
+        (t.TripStatus, t.StatusChangedTime) = ("CANCELLED", Now);
+        Touch(t);
+        return TripStatusJson(t);
+    }
+
     public object DebugState() => new
     {
         startedAt = Iso(t0), locations, routePoints, emergencies,
