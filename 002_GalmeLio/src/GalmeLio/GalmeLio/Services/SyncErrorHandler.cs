@@ -52,6 +52,7 @@ namespace GalmeLio
                 {
                     if (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.Any())
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
+                    await transitInfotorage.ResetStorageAsync(); // the trip is over: a next AllTrips must not resume it
                     await dialogService.ShowDialogAsync(string.Empty, Localization.TripCanceledByOperator, null,
                             () => navigationService.Navigate<AllTripsViewModel>());
                 }
