@@ -139,6 +139,7 @@ namespace GalmeLio.Core.Settings
         public void ClearSettings()
         {
             SecureStorage.Remove("{accessToken}");
+            _accessToken = null;
             SecureStorage.Remove("Username");
             SecureStorage.Remove("LicensePlate");
             SecureStorage.Remove("OperationPhoneNumber");
