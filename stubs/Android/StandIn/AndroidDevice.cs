@@ -39,7 +39,17 @@ public static class AndroidDevice
         else ui.Post(_ => action(), null);
     }
 
-    /// <summary>Runs the UI thread's messages until none is left, no request is in flight and nothing came for a
+    /// <summary>The app's process ends (the host quits): its dialogs close, its activities finish and its services stop,
+    /// so that a next launch starts anew.</summary>
+    public static void EndProcess()
+    {
+        foreach (var dialog in App.AlertDialog.Showing) dialog.Dismiss();
+        while (App.Activity.Foreground is App.Activity open) open.Finish();
+        App.Service.StopAll();
+    }
+
+    /// <summary>Runs the UI thread's messages until none is left, no request is in flight, no work waits for the thread
+    /// pool (a cold start may keep it short of threads) and nothing came for a
     /// short while (and at least minMs went by), at most maxMs; false when that time ran out.</summary>
     public static bool RunUntilIdle(int maxMs = 15000, int minMs = 0)
     {
@@ -55,7 +65,7 @@ public static class AndroidDevice
                 continue;
             }
             Frame?.Invoke();
-            if (ui.Queue.Count > 0 || HttpInFlight.Count > 0)
+            if (ui.Queue.Count > 0 || HttpInFlight.Count > 0 || ThreadPool.PendingWorkItemCount > 0)
                 quietSince = clock.ElapsedMilliseconds;
             else if (clock.ElapsedMilliseconds - quietSince > 120 && clock.ElapsedMilliseconds >= minMs)
                 return true;
