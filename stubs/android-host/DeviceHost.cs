@@ -113,7 +113,7 @@ sealed class Session
             case "gps" when words.Length == 2 && double.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
                     && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lon):
                 LocationManager.Fix(lat, lon);
-                settleMs = 1500;
+                settleMs = 2500;
                 break;
             case "net": Connectivity.SetNetworkAccess(rest == "off" ? NetworkAccess.None : NetworkAccess.Internet); break;
             case "deny" when rest == "camera": Permissions.SetDenied<Permissions.Camera>(true); break;

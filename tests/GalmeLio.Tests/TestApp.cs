@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -7,6 +8,7 @@ using Akavache;
 using AndroidHost;
 using GalmeLio.Backend;
 using Microsoft.AspNetCore.Builder;
+using Xamarin.Essentials;
 
 namespace GalmeLio.Tests
 {
@@ -47,10 +49,33 @@ namespace GalmeLio.Tests
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("GALMELIO_DATA", folder);
             BlobCache.Shutdown();
+            Connectivity.SetNetworkAccess(NetworkAccess.Internet);
         }
 
-        /// <summary>Starts the app through the host, plays the commands, quits; the screens printed.</summary>
+        /// <summary>
+        /// Starts the app through the host in a process of its own (as a person starts it: nothing of an earlier
+        /// start lives on), plays the commands, quits; the screens printed. What the app logs goes to Console.Error.
+        /// </summary>
         public static string Run(params string[] commands)
+        {
+            var host = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "GalmeLio.Tests"), Path.Combine("stubs", "android-host")), "android-host.dll");
+            var start = new ProcessStartInfo("dotnet", $"\"{host}\" --api {Api}")
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
+            };
+            start.Environment["GALMELIO_DATA"] = Environment.GetEnvironmentVariable("GALMELIO_DATA");
+            using var device = Process.Start(start);
+            var log = device.StandardError.ReadToEndAsync();
+            device.StandardInput.Write(string.Join("\n", commands.Append("quit")) + "\n");
+            device.StandardInput.Close();
+            var screens = device.StandardOutput.ReadToEnd();
+            device.WaitForExit();
+            Console.Error.Write(log.GetAwaiter().GetResult());
+            return screens;
+        }
+
+        /// <summary>As Run, in this process: the running app's services can be reached through Mvx.IoCProvider after it.</summary>
+        public static string RunHere(params string[] commands)
         {
             var screens = new StringWriter();
             DeviceHost.Run(new StringReader(string.Join("\n", commands.Append("quit"))), screens, Api);
@@ -68,7 +93,7 @@ namespace GalmeLio.Tests
         /// <summary>What the backend stored (its /debug/state).</summary>
         public static JsonElement BackendState()
         {
-            using var http = new HttpClient();
+            using var http = new HttpClient(new HttpClientHandler { UseProxy = false }); // the device's network switch is not the tests'
             return JsonDocument.Parse(http.GetStringAsync(Api + "/debug/state").GetAwaiter().GetResult()).RootElement;
         }
     }

@@ -67,7 +67,7 @@ public static class AndroidDevice
             Frame?.Invoke();
             if (ui.Queue.Count > 0 || HttpInFlight.Count > 0 || ThreadPool.PendingWorkItemCount > 0)
                 quietSince = clock.ElapsedMilliseconds;
-            else if (clock.ElapsedMilliseconds - quietSince > 120 && clock.ElapsedMilliseconds >= minMs)
+            else if (clock.ElapsedMilliseconds - quietSince > 600 && clock.ElapsedMilliseconds >= minMs)
                 return true;
         }
         return false;

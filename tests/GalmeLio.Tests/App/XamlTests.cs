@@ -11,7 +11,7 @@ namespace GalmeLio.Tests.App
         public void Every_page_and_view_of_the_app_builds_from_its_xaml()
         {
             TestApp.FreshDevice();
-            TestApp.Run();
+            TestApp.RunHere();
             var withXaml = typeof(GalmeLio.App).Assembly.GetTypes()
                 .Where(t => !t.IsAbstract && !t.ContainsGenericParameters && t.IsSubclassOf(typeof(Element))
                     && t.GetField("__Xaml", BindingFlags.NonPublic | BindingFlags.Static) != null && t != typeof(GalmeLio.App))

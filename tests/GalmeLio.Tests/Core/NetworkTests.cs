@@ -33,7 +33,7 @@ namespace GalmeLio.Tests.Core
         {
             TestApp.FreshDevice();
             TestApp.FreshBackend();
-            TestApp.Run();
+            TestApp.RunHere();
             return Resolve<IAuthService>();
         }
 

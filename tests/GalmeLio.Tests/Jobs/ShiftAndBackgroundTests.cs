@@ -138,8 +138,7 @@ namespace GalmeLio.Tests.Jobs
 
             TestApp.Run("net on");
 
-            // the app before the restart lives on in this process and sends its copy too: two, both the latest position
-            Assert.Equal(new[] { 48.2, 48.2 }, Latitudes(TestApp.BackendState()));
+            Assert.Equal(new[] { 48.2 }, Latitudes(TestApp.BackendState()));
         }
 
         [Fact]

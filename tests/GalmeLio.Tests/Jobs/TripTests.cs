@@ -65,7 +65,7 @@ namespace GalmeLio.Tests.Jobs
             Environment.SetEnvironmentVariable("GALMELIO_DATA", phone);
             BlobCache.Shutdown();
             Connectivity.SetNetworkAccess(NetworkAccess.None);
-            screens = TestApp.Run("answer OK", "net on", "tap Refresh");
+            screens = TestApp.RunHere("answer OK", "net on", "tap Refresh"); // in this process: its network is off at the start
             Assert.Contains("dialog: Unable to refresh the trips. [OK]", After(screens, "launch MainActivity"));
             Assert.Contains("[0] Next | Orly Airport Terminal 4 - Paris East | ", After(screens, "net on"));
             Assert.Contains("[0] Completed | Orly Airport Terminal 4 - Paris East | ", TestApp.LastScreen(screens));
