@@ -72,7 +72,7 @@ namespace GalmeLio.Tests.Jobs
             Assert.Contains("button LoginButton: Se connecter\n", After(screens, "type PlateEntry"));
             Assert.Contains("== Choisissez votre service", TestApp.LastScreen(screens));
             Assert.Contains("[SelectPeriodPage]", TestApp.LastScreen(screens));
-            Assert.Equal("Jean Dupont", Mvx.IoCProvider.Resolve<IUserSettings>().Username);
+            Assert.Equal("Jean Dupont", Xamarin.Essentials.SecureStorage.GetAsync("Username").Result); // as UserSettings keeps it
         }
 
         [Fact]
