@@ -109,13 +109,7 @@ namespace GalmeLio.Core.Services.Trips
                 Xamarin.Essentials.Preferences.Set("lastUpdateTimestamp", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
                 var tripDetails = response.Data.Trips.Select(t =>
                 {
-                    var ind = 0;
-                    t.Stops = t.Stops
-                    .Where(s => s.Value.StopStatus != StopCompletionStatus.Cancelled)
-                    .OrderBy(s => s.Value.StopNumber)
-                    .Select(s => { s.Value.StopNumber = ind++; return s; })
-                    .ToDictionary(s => s.Key, s => s.Value);
-
+                    t.Stops = WithoutCancelledStops(t.Stops);
                     return t;
                 });
                 await Task.WhenAll(tripDetails.Select(td => detailsStorage.Update(td, false)));
@@ -123,6 +117,17 @@ namespace GalmeLio.Core.Services.Trips
                 await tripStorage.AddEntitiesAsync(trips);
             }
             return response.IsSuccessful;
+        }
+
+        /// <summary>The stops without the cancelled ones, numbered anew in their order.</summary>
+        private static Dictionary<string, Stop> WithoutCancelledStops(Dictionary<string, Stop> stops)
+        {
+            var ind = 0;
+            return stops
+            .Where(s => s.Value.StopStatus != StopCompletionStatus.Cancelled)
+            .OrderBy(s => s.Value.StopNumber)
+            .Select(s => { s.Value.StopNumber = ind++; return s; })
+            .ToDictionary(s => s.Key, s => s.Value);
         }
 
         public async Task<IResult<VehiclePeriod, ErrorServiceResponse>> FetchPeriodAsync()
@@ -151,9 +156,7 @@ namespace GalmeLio.Core.Services.Trips
             var tripDetailsResult = (await networkService.GetTripDetailsAsync(new List<string> { tripId })).First();
             if (tripDetailsResult.IsSuccessful)
             {
-                var ind = 0;
-                tripDetailsResult.Data.Stops = tripDetailsResult.Data.Stops.Where(s => s.Value.StopStatus != StopCompletionStatus.Cancelled)
-                    .OrderBy(s => s.Value.StopNumber).Select(s => { s.Value.StopNumber = ind++; return s; }).ToDictionary(s => s.Key, s => s.Value);
+                tripDetailsResult.Data.Stops = WithoutCancelledStops(tripDetailsResult.Data.Stops);
                 await detailsStorage.Update(tripDetailsResult.Data, false);
                 return Result<TripDetails, ErrorServiceResponse>.Success(tripDetailsResult.Data);
             }
