@@ -101,15 +101,13 @@ sealed class Session
         var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (verb)
         {
-            case "tap": Tap(rest); break;
-            case "type": Type(words); break;
-            case "pick": Pick(words); break;
-            case "answer":
-                if (AlertDialog.Showing.LastOrDefault(d => d.Choices.Any())?.Answer(rest) != true) Say("no dialog offers " + rest); // one without buttons goes by itself
+            case "tap": WaitFor(() => Tap(rest)); break;
+            case "type": WaitFor(() => Type(words)); break;
+            case "pick": WaitFor(() => Pick(words)); break;
+            case "answer": // one without buttons goes by itself
+                WaitFor(() => AlertDialog.Showing.LastOrDefault(d => d.Choices.Any())?.Answer(rest) == true ? null : "no dialog offers " + rest);
                 break;
-            case "scan":
-                if (!BarcodeScanner.Scan(rest)) Say("no scanner on screen took the code");
-                break;
+            case "scan": WaitFor(() => BarcodeScanner.Scan(rest) ? null : "no scanner on screen took the code"); break;
             case "gps" when words.Length == 2 && double.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
                     && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lon):
                 LocationManager.Fix(lat, lon);
@@ -127,9 +125,27 @@ sealed class Session
                 ran.ForEach(r => Say("work " + r));
                 break;
             case "back":
-                if (!Blocked()) Activity.Foreground.OnBackPressed();
+                if (Blocked() is string blocked) Say(blocked);
+                else Activity.Foreground.OnBackPressed();
                 break;
             default: Say("unknown command; " + DeviceHost.Usage); break;
+        }
+    }
+
+    /// <summary>As a person waits for the screen: a command whose target is not there yet (the app is on its way, its own
+    /// short delays are not work that the idle check sees) is tried again while the app runs, up to 10 s; then
+    /// it says why it could not be done.</summary>
+    void WaitFor(Func<string> attempt)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (var why = attempt(); why != null; why = attempt())
+        {
+            if (clock.ElapsedMilliseconds > 10000)
+            {
+                Say(why);
+                return;
+            }
+            AndroidDevice.RunUntilIdle(maxMs: 100);
         }
     }
 
@@ -169,16 +185,13 @@ sealed class Session
         _ => null,
     };
 
-    bool Blocked()
-    {
-        var why = Activity.Foreground == null ? "the app is closed" : AlertDialog.Showing.LastOrDefault()?.Choices.Any() == true ? "a dialog is open: answer it" : null;
-        if (why != null) Say(why);
-        return why != null;
-    }
+    static string Blocked() =>
+        Activity.Foreground == null ? "the app is closed" : AlertDialog.Showing.LastOrDefault()?.Choices.Any() == true ? "a dialog is open: answer it" : null;
 
-    void Tap(string target)
+    string Tap(string target)
     {
-        if (Blocked() || TopPage is not Page page) return;
+        if (Blocked() is string blocked) return blocked;
+        if (TopPage is not Page page) return null;
         var names = Names(page);
         bool Match(string s) => string.Equals(s?.Trim(), target, StringComparison.OrdinalIgnoreCase);
         var shown = Shown(page).ToList();
@@ -188,35 +201,37 @@ sealed class Session
         if (element == null)
         {
             var marker = MapsOn(shown).SelectMany(m => m.Markers.Select(k => (Map: m, Marker: k))).FirstOrDefault(k => Match(k.Marker.Icon?.ToString()));
-            if (marker.Map != null) marker.Map.Click(marker.Marker);
-            else Say("nothing on screen is called " + target);
-            return;
+            if (marker.Map == null) return "nothing on screen is called " + target;
+            marker.Map.Click(marker.Marker);
+            return null;
         }
         switch (element)
         {
-            case Button b: b.SendClicked(); return;
-            case MenuItem m: m.Activate(); return;
-            case Switch s: s.IsToggled = !s.IsToggled; return;
+            case Button b: b.SendClicked(); return null;
+            case MenuItem m: m.Activate(); return null;
+            case Switch s: s.IsToggled = !s.IsToggled; return null;
         }
         for (var e = element; e != null && e != page; e = e.Parent)
         {
             if (e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
             {
                 tap.SendTapped(v);
-                return;
+                return null;
             }
             if (e is Cell cell && cell.Parent is ListView list)
             {
                 list.NotifyRowTapped(list.TemplatedItems.ToList().IndexOf(cell));
-                return;
+                return null;
             }
         }
         Say("nothing happens on a tap on " + target);
+        return null;
     }
 
-    void Type(string[] words)
+    string Type(string[] words)
     {
-        if (Blocked() || TopPage is not Page page) return;
+        if (Blocked() is string blocked) return blocked;
+        if (TopPage is not Page page) return null;
         var names = Names(page);
         var entries = Shown(page).OfType<InputView>().ToList();
         for (var n = words.Length - 1; n >= 1; n--)
@@ -227,25 +242,28 @@ sealed class Session
             if (entry == null) continue;
             entry.Text = string.Join(' ', words.Skip(n));
             (entry as Entry)?.SendCompleted();
-            return;
+            return null;
         }
-        if (entries.Count == 1) entries[0].Text = string.Join(' ', words); // the only entry on screen
-        else Say("no entry on screen is called so");
+        if (entries.Count != 1) return "no entry on screen is called so";
+        entries[0].Text = string.Join(' ', words); // the only entry on screen
+        return null;
     }
 
-    void Pick(string[] words)
+    string Pick(string[] words)
     {
-        if (Blocked() || TopPage is not Page page || words.Length < 2) return;
+        if (Blocked() is string blocked) return blocked;
+        if (TopPage is not Page page || words.Length < 2) return null;
         var names = Names(page);
         var lists = Shown(page).OfType<ListView>().ToList();
         var list = lists.FirstOrDefault(l => string.Equals(NameOf(l, names), words[0], StringComparison.OrdinalIgnoreCase))
             ?? (int.TryParse(words[0], out var i) && i >= 0 && i < lists.Count ? lists[i] : null);
         if (list == null || !int.TryParse(words[1], out var item) || item < 0 || item >= list.TemplatedItems.Count)
-            Say("no such list item");
-        else if (RowGesture(list.TemplatedItems[item]) is (TapGestureRecognizer tap, View view))
+            return "no such list item";
+        if (RowGesture(list.TemplatedItems[item]) is (TapGestureRecognizer tap, View view))
             tap.SendTapped(view);
         else
             list.NotifyRowTapped(item);
+        return null;
     }
 
     /// <summary>A tap recognizer that covers the whole row: on the cell's view, or down its only children.</summary>

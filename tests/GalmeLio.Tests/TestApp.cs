@@ -42,9 +42,10 @@ namespace GalmeLio.Tests
         /// <summary>Stops the backend: the app finds no server until the next FreshBackend.</summary>
         public static void StopBackend() => backend?.StopAsync().GetAwaiter().GetResult();
 
-        /// <summary>A device that has never run the app: its own data folder.</summary>
+        /// <summary>A device that has never run the app: its own data folder; an app started in this process before is gone.</summary>
         public static void FreshDevice()
         {
+            Stubs.AppProcess.End();
             var folder = Path.Combine(Path.GetTempPath(), "galmelio-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("GALMELIO_DATA", folder);

@@ -26,6 +26,7 @@ public static class AndroidDevice
     /// <summary>Makes the calling thread the UI thread: posts and awaited continuations of UI code come back to it.</summary>
     public static void BecomeUiThread()
     {
+        Stubs.AppProcess.Begin();
         ui = new UiThread();
         SynchronizationContext.SetSynchronizationContext(ui);
         HttpInFlight.Watch();

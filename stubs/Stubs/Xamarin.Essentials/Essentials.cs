@@ -68,15 +68,27 @@ namespace Xamarin.Essentials
     {
         static NetworkAccess access = NetworkAccess.Internet;
 
-        public static NetworkAccess NetworkAccess => access;
-        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+        static EventHandler<ConnectivityChangedEventArgs> changed;
+
+        public static NetworkAccess NetworkAccess => AppProcess.Life.IsCancellationRequested ? NetworkAccess.None : access;
+
+        /// <summary>Told to the subscribers whose app's process still lives.</summary>
+        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged
+        {
+            add
+            {
+                var life = AppProcess.Life;
+                changed += (s, e) => { if (!life.IsCancellationRequested) value(s, e); };
+            }
+            remove { }
+        }
 
         /// <summary>Called by the host (network on/off).</summary>
         public static void SetNetworkAccess(NetworkAccess value)
         {
             if (access == value) return;
             access = value;
-            ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(value));
+            changed?.Invoke(null, new ConnectivityChangedEventArgs(value));
         }
 
         /// <summary>The device's HTTP proxy (the host makes it HttpClient.DefaultProxy): with the network off, requests fail.</summary>
@@ -86,7 +98,7 @@ namespace Xamarin.Essentials
         {
             public System.Net.ICredentials Credentials { get; set; }
             public Uri GetProxy(Uri destination) => new Uri("http://127.0.0.1:0"); // no route: the request fails at once
-            public bool IsBypassed(Uri host) => access == NetworkAccess.Internet;
+            public bool IsBypassed(Uri host) => NetworkAccess == NetworkAccess.Internet;
         }
     }
 }

@@ -121,7 +121,7 @@ namespace GalmeLio.Tests.Jobs
                 .Concat(new object[] { "gps 48.851 2.351", "gps 48.852 2.352", Beacon("OnTripTimer_Elapsed") }).ToArray());
 
             var state = TestApp.BackendState();
-            Assert.Equal(new[] { 48.85, 48.852 }, Latitudes(state));
+            Assert.Equal(new[] { 48.85, 48.852 }, Latitudes(state).Distinct()); // the app's own one-minute tick may send a position again on a slow run
             var route = state.GetProperty("routePoints")[0];
             Assert.Equal(Trip1, route.GetProperty("tripId").GetString());
             Assert.Equal(new[] { 48.851, 48.852 }, route.GetProperty("body").GetProperty("routePoints").EnumerateArray().Select(p => p.GetProperty("pointLatitude").GetDouble()));
