@@ -91,16 +91,18 @@ namespace GalmeLio.ViewModels
 
         protected CancellationTokenSource CancellationTokenSource = new CancellationTokenSource();
         protected readonly List<IDisposable> DisposableContainer = new List<IDisposable>();
+        private readonly EventHandler<ConnectivityChangedEventArgs> connectivityChanged;
 
         public BaseViewModel()
         {
             Navigation = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
             Dialog = Mvx.IoCProvider.Resolve<IDialogService>();
 
-            Connectivity.ConnectivityChanged += (s, e) =>
+            connectivityChanged = (s, e) =>
             {
                 RaisePropertyChanged(() => IsConnected);
             };
+            Connectivity.ConnectivityChanged += connectivityChanged;
         }
 
         public IDisposable OnPropertyChanged<T>(Expression<Func<T>> property, Action<T> handler)
@@ -135,6 +137,7 @@ namespace GalmeLio.ViewModels
         {
             base.ViewDestroy(viewFinishing);
             DisposableContainer.ForEach(s => s.Dispose());
+            Connectivity.ConnectivityChanged -= connectivityChanged;
         }
 
         public override void ViewAppearing()
@@ -159,8 +162,18 @@ namespace GalmeLio.ViewModels
                 return;
 
             isExecuting = true;
-            await func();
-            isExecuting = false;
+            try
+            {
+                await func();
+            }
+            catch (Exception exc)
+            {
+                System.Console.WriteLine("BaseViewModel command exception: " + exc);
+            }
+            finally
+            {
+                isExecuting = false;
+            }
         }
 
         protected async void SingleExecute<T>(Func<T, Task> func, T param)
@@ -169,8 +182,18 @@ namespace GalmeLio.ViewModels
                 return;
 
             isExecuting = true;
-            await func(param);
-            isExecuting = false;
+            try
+            {
+                await func(param);
+            }
+            catch (Exception exc)
+            {
+                System.Console.WriteLine("BaseViewModel command exception: " + exc);
+            }
+            finally
+            {
+                isExecuting = false;
+            }
         }
 
         protected virtual async Task LogOutAsync()

@@ -65,7 +65,7 @@ namespace GalmeLio.Views
                 }
                 else
                 {
-                    button.BackgroundColor = (Color)Application.Current.Resources["PrimaryColor"];
+                    button.BackgroundColor = IsFilled ? (Color)Application.Current.Resources["PrimaryColor"] : Color.White;
                     button.BorderColor = (Color)Application.Current.Resources["PrimaryColor"];
                 }
             }

@@ -144,8 +144,8 @@ namespace GalmeLio.ViewModels.Trips
             {
                 Analytics.TrackEvent(Events.ReportDeparture_F);
                 string leftTimeMsg = "";
-                if (LeftTime.Hours > 0 || LeftTime.Minutes == 59)
-                    leftTimeMsg += $"{(LeftTime.Minutes==59 ?LeftTime.Hours+1: LeftTime.Hours)}h ";
+                if ((int)LeftTime.TotalHours > 0 || LeftTime.Minutes == 59)
+                    leftTimeMsg += $"{(LeftTime.Minutes==59 ?(int)LeftTime.TotalHours+1: (int)LeftTime.TotalHours)}h ";
                 leftTimeMsg += $"{(LeftTime.Minutes == 59 ? 0 : LeftTime.Minutes + 1)}min";
                 await Dialog.ShowDialogAsync("", string.Format(Localization.DepartTooEarly, leftTimeMsg),
                     Localization.Ok,
@@ -154,6 +154,8 @@ namespace GalmeLio.ViewModels.Trips
                     });
                 return;
             }
+            var statuses = Bookings.Concat(TripDetails.Bookings).Distinct().ToDictionary(b => b, b => b.BookingStatus);
+            void restoreStatuses() => statuses.ToList().ForEach(s => s.Key.BookingStatus = s.Value);
             Bookings.ToList().ForEach(t =>
             {
                 if (t.BookingStatus != BookingStatus.Boarded)
@@ -174,7 +176,7 @@ namespace GalmeLio.ViewModels.Trips
             {
                 await Dialog.ShowDialogAsync("", string.Format(Localization.DepartWithoutPassengers, UnboardedPassengersCount), 
                     Localization.Confirm,
-                    async () => await CompleteTrip(), Localization.Cancel, () => { });
+                    async () => await CompleteTrip(), Localization.Cancel, restoreStatuses);
                 return;
             }
             if (Bookings.All(b=>b.BookingStatus == BookingStatus.Boarded))
@@ -185,7 +187,7 @@ namespace GalmeLio.ViewModels.Trips
             {
                 await Dialog.ShowDialogAsync("", string.Format(Localization.DepartWithoutPassengers, UnboardedPassengersCount),
                     Localization.Confirm,
-                    async () => await CompleteStop(), Localization.Cancel, () => { });
+                    async () => await CompleteStop(), Localization.Cancel, restoreStatuses);
             }
             
         }

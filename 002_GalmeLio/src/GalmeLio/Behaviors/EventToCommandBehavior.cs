@@ -8,6 +8,7 @@ namespace GalmeLio.Behaviors
     public class EventToCommandBehavior : Behavior<VisualElement>
     {
         Delegate _eventHandler;
+        EventHandler _bindingContextChanged;
 
         public ICommand Command
         {
@@ -32,10 +33,11 @@ namespace GalmeLio.Behaviors
             base.OnAttachedTo(bindable);
             BindingContext = bindable.BindingContext;
 
-            bindable.BindingContextChanged += (sender, ev) =>
+            _bindingContextChanged = (sender, ev) =>
             {
                 BindingContext = bindable.BindingContext;
             };
+            bindable.BindingContextChanged += _bindingContextChanged;
 
             var handlerA = new Action<object, object>(OnEventExecuted);
             var eventInfo = bindable.GetType().GetEvent(EventName);
@@ -47,6 +49,7 @@ namespace GalmeLio.Behaviors
         protected override void OnDetachingFrom(BindableObject bindable)
         {
             base.OnDetachingFrom(bindable);
+            bindable.BindingContextChanged -= _bindingContextChanged;
 
             bindable.GetType().GetEvent(EventName).RemoveEventHandler(bindable, _eventHandler);
         }

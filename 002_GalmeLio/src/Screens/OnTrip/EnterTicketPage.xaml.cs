@@ -49,6 +49,7 @@ namespace GalmeLio.Screens.OnTrip
         {
             base.OnDisappearing();
             subscriptions.ForEach(s => s.Dispose());
+            DisableScanner();
         }
 
         protected override void AlertWillAppearing()

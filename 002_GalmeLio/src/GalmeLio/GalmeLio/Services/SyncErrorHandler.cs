@@ -46,7 +46,7 @@ namespace GalmeLio
                 if (transitInfo == null)
                     return false;
                 var tripStatusResult = await onTripNetworkService.GetTripStatusAsync(transitInfo.TripId.ToString());
-                if (tripStatusResult.Status == NetworkReponseStatus.NoConnection || tripStatusResult.Data?.Status == TripCompletionStatus.InProcess)
+                if (!tripStatusResult.IsSuccessful || tripStatusResult.Data?.Status == TripCompletionStatus.InProcess)
                     return false;
                 if (tripStatusResult.Data?.Status != TripCompletionStatus.RouteSkipped)
                 {

@@ -135,7 +135,7 @@ namespace GalmeLio.ViewModels.Login
                 var selected = Languages.First(l => l.IsSelected);
                 localizationService.SetCurrentLanguage(selected.ShortName);
                 CurrentLanguage = localizationService.GetCurrentLanguage()?.FullName;
-                Analytics.TrackEvent($"{Events.SelectLanguage} {selected}");
+                Analytics.TrackEvent($"{Events.SelectLanguage} {selected.ShortName}");
             }));
 
         public IMvxAsyncCommand OpenDevSettingsCommand => _openDevSettingsCommand ??

@@ -147,16 +147,16 @@ namespace GalmeLio.ViewModels.OnTrip
         public override async Task Initialize()
         {
             var tripDetails = await onTripService.GetCurrentStopInfoAsync();
-            TripDetails = (await tripService.GetTripDetailsAsync(tripDetails.TripId.ToString())).Data;
+            TripDetails = (await tripService.GetTripDetailsAsync(tripDetails.TripId.ToString())).Data ?? TripDetails;
             Stop = tripDetails.Stop;
-            Markers = TripDetails.Stops.Keys.ToList().Select(t => StopToPin(TripDetails.Stops[t])).ToList();
+            Markers = TripDetails.Stops?.Keys.ToList().Select(t => StopToPin(TripDetails.Stops[t])).ToList();
             Booking = new Booking
             {
                 AdultCount = tripDetails.Bookings.Sum(b => b.AdultCount),
                 InfantCount = tripDetails.Bookings.Sum(b => b.InfantCount),
                 ExtraPlaceCount = tripDetails.Bookings.Sum(b => b.ExtraPlaceCount)
             };
-            CommentsCount = TripDetails.Bookings.Count(b => !string.IsNullOrEmpty(b.BookingComment));
+            CommentsCount = TripDetails.Bookings?.Count(b => !string.IsNullOrEmpty(b.BookingComment)) ?? 0;
         }
 
         private async Task ReportArrivalAsync()
@@ -168,9 +168,9 @@ namespace GalmeLio.ViewModels.OnTrip
                 var leftTime = DateTimeOffset.FromUnixTimeMilliseconds(Stop.AssumedArrivalTime) -
                                DateTimeOffset.UtcNow;
                 var leftTimeMsg = "";
-                if (leftTime.Hours > 0 || leftTime.Minutes == 59)
+                if ((int)leftTime.TotalHours > 0 || leftTime.Minutes == 59)
                     leftTimeMsg +=
-                        $"{(leftTime.Minutes != 59 ? leftTime.Hours : leftTime.Hours + 1)} h ";
+                        $"{(leftTime.Minutes != 59 ? (int)leftTime.TotalHours : (int)leftTime.TotalHours + 1)} h ";
                 leftTimeMsg += $"{(leftTime.Minutes != 59 ? leftTime.Minutes + 1 : 0)} mins";
                 await Dialog.ShowDialogAsync(string.Empty,
                     Localization.CannotReportArrivalEarlier + " " +

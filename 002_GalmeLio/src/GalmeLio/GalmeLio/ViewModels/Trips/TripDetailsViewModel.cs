@@ -143,6 +143,8 @@ namespace GalmeLio.ViewModels.Trips
 	            : _tripService.GetTripDetailsAsync(TripBrief.Id);
 
             var tripDetailsResult = await refreshTask;
+            if (!tripDetailsResult.IsSuccessful)
+                return;
 
             TripDetails = tripDetailsResult.Data;
 
