@@ -61,7 +61,7 @@ public static class BackendApp
         Handle(app, "POST", V + "/checkin/registration-plate", (u, b, c) => s.CheckIn(u, b));
         Handle(app, "POST", V + "/checkout", (u, b, c) => s.CheckOut(u));
         Handle(app, "GET", V + "/periods", (u, b, c) => s.AllTrips(u, Q(c, "tripsDateFrom"), Q(c, "tripsDateTo")));
-        Handle(app, "GET,POST", V + "/trips/search", (u, b, c) => s.Search(u, b));
+        Handle(app, "POST", V + "/trips/search", (u, b, c) => s.Search(u, b));
         Handle(app, "GET", V + "/trips/period", (u, b, c) => s.Updates(u, Q(c, "vehiclePeriodId"), Q(c, "updateAtGreaterThan")));
         Handle(app, "GET", V + "/trips/{tripId}", (u, b, c) => s.Details(u, R(c, "tripId")));
         Handle(app, "GET", V + "/trips/{tripId}/status", (u, b, c) => s.TripStatus(u, R(c, "tripId")));

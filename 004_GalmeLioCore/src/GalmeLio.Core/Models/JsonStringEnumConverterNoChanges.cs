@@ -13,6 +13,8 @@ namespace GalmeLio.Core.Models
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.Value == null) return default(T);
+
             var result = (T)Enum.Parse(typeof(T), (string)reader.Value, true);
             return result;
         }

@@ -143,12 +143,14 @@ namespace GalmeLio.Core.Settings
             SecureStorage.Remove("Username");
             SecureStorage.Remove("LicensePlate");
             SecureStorage.Remove("OperationPhoneNumber");
+            _username = _licensePlate = _operationPhoneNumber = null;
 
             Preferences.Remove("stopWaitingTime");
             Preferences.Remove("vehiclePositionFrequency");
             Preferences.Remove("tripRoutePositionFrequency");
             Preferences.Remove("tripStartRestrictionTime");
             Preferences.Remove("minTimeBeforeStartOfShift");
+            _stopWaitingTime = _vehiclePositionFrequency = _tripRoutePositionFrequency = _tripStartRestrictionTime = _minTimeBeforeStartOfShift = null;
         }
 
         private void RaisePropertyChanged(string propertyName)

@@ -24,9 +24,12 @@ namespace GalmeLio.Core.Settings.Base
 
             var key = $"{typeof(T).Name}.{entity.Id}";
             await Storage.InsertObject(key, entity);
-            if (Subjects.Keys.Contains(key))
+            lock (this)
             {
-                Subjects[key].OnNext(entity);
+                if (Subjects.Keys.Contains(key))
+                {
+                    Subjects[key].OnNext(entity);
+                }
             }
             if (silentUpdate == false)
             {
@@ -39,9 +42,13 @@ namespace GalmeLio.Core.Settings.Base
         {
             var key = $"{typeof(T).Name}.{entity.Id}";
             await Storage.Invalidate(key);
-            if (Subjects.Keys.Contains(key))
+            lock (this)
             {
-                Subjects[key].OnCompleted();
+                if (Subjects.Keys.Contains(key))
+                {
+                    Subjects[key].OnCompleted();
+                    Subjects.Remove(key);
+                }
             }
             if (silentUpdate == false)
             {
@@ -55,10 +62,16 @@ namespace GalmeLio.Core.Settings.Base
             var keys = entities.Select(e => $"{typeof(T).Name}.{e.Id}");
             await Storage.Invalidate(keys);
 
-            foreach (var key in keys)
+            lock (this)
             {
-                if (Subjects.Keys.Contains(key))
-                    Subjects[key].OnCompleted();
+                foreach (var key in keys)
+                {
+                    if (Subjects.Keys.Contains(key))
+                    {
+                        Subjects[key].OnCompleted();
+                        Subjects.Remove(key);
+                    }
+                }
             }
             if (silentUpdate == false)
             {
@@ -102,13 +115,19 @@ namespace GalmeLio.Core.Settings.Base
         public async Task<IObservable<IList<T>>> GetAllObservableAsync()
         {
             await synchronizer.WaitAsync();
-            if (AllEntitiesSubject == null)
+            try
             {
-                var items = (await Storage.GetAllObjects<T>()).ToList();
-                var initialized = await IsStorageInitializedAsync();
-                AllEntitiesSubject = new BehaviorSubject<List<T>>(initialized ? items : null);
+                if (AllEntitiesSubject == null)
+                {
+                    var items = (await Storage.GetAllObjects<T>()).ToList();
+                    var initialized = await IsStorageInitializedAsync();
+                    AllEntitiesSubject = new BehaviorSubject<List<T>>(initialized ? items : null);
+                }
             }
-            synchronizer.Release();
+            finally
+            {
+                synchronizer.Release();
+            }
             return AllEntitiesSubject;
         }
 
@@ -162,6 +181,7 @@ namespace GalmeLio.Core.Settings.Base
         public async Task ResetStorageAsync()
         {
             await Storage.InvalidateAllObjects<T>();
+            await Storage.Invalidate(IsStorageInitialized);
             AllEntitiesSubject?.OnNext(null);
         }
 

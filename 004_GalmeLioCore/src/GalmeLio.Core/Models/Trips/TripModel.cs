@@ -115,6 +115,7 @@ namespace GalmeLio.Core.Models.Trips
                 ExpectedArrivalTime = DateTimeOffset.FromUnixTimeMilliseconds(ExpectedArrivalTimeJson).ToLocalTime(),
                 ExpectedDepartureTime = DateTimeOffset.FromUnixTimeMilliseconds(ExpectedDepartureTimeJson)
                     .ToLocalTime(),
+                ActualArrivalTime = DateTimeOffset.FromUnixTimeMilliseconds(TripStatusChangedTime).ToLocalTime(),
                 ExtraPlaceCount = ExtraPlaceCount,
                 Id = TripId.ToString(),
                 InfantCount = InfantCount,

@@ -49,7 +49,7 @@ namespace GalmeLio.Core.Network.Trips
         public async Task<IResult<TripDetailsSearch, ErrorNetworkResponse>> SearchAsync(SearchRequest searchRequest)
         {
             var route = $"/d2g-driver/api/v1/vehicle/trips/search";
-            var tripDetailsRequest = new RestRequest(route)
+            var tripDetailsRequest = new RestRequest(route, Method.Post)
                 .AddJsonBody(searchRequest);
 
             var tripDetailsResponse = await baseNetwork.ExecuteHttpAsync<TripDetailsSearch, ErrorNetworkResponse>(tripDetailsRequest);

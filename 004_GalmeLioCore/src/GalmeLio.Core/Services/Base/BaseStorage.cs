@@ -80,7 +80,7 @@ public class BaseStorage
         try
         {
             var data = (await Storage.GetAllKeys().FirstOrDefaultAsync()) ?? Enumerable.Empty<string>();
-            var result = data.Where(t => t.Contains(typeof(T).Name));
+            var result = data.Where(t => t.StartsWith(typeof(T).Name + "."));
             return result;
         }
         catch (Exception)

@@ -161,7 +161,7 @@ namespace GalmeLio.Core.Services.Base
                         break;
 
                     case UnitSyncingStatus.Unsuccessfully:
-                        if (Connectivity.NetworkAccess == NetworkAccess.Internet) break;
+                        if (Connectivity.NetworkAccess == NetworkAccess.Internet && ++failedAtteps < 3) break;
 
                         return AnnounceQueueConnectivityBlocked();
 

@@ -112,6 +112,7 @@ namespace GalmeLio.Core.Services.Beacon
         private void InitOnTripTimer()
         {
             OnTripSendInterval = Convert.ToInt32(userSettings.TripRoutePositionFrequency);
+            var running = onTripTimer?.Enabled == true;
 
             if (onTripTimer != null)
             {
@@ -123,11 +124,13 @@ namespace GalmeLio.Core.Services.Beacon
 
             onTripTimer.Interval = OnTripSendInterval * 1000 * 60;
             onTripTimer.Elapsed += OnTripTimer_Elapsed;
+            onTripTimer.Enabled = running;
         }
 
         private void InitOutOfTripTimer()
         {
             OutOfTripSendInterval = Convert.ToInt32(userSettings.VehiclePositionFrequency);
+            var running = outOfTripTimer?.Enabled == true;
 
             if (outOfTripTimer != null)
             {
@@ -139,6 +142,7 @@ namespace GalmeLio.Core.Services.Beacon
 
             outOfTripTimer.Interval = OutOfTripSendInterval * 1000 * 60;
             outOfTripTimer.Elapsed += OutOfTripTimer_Elapsed;
+            outOfTripTimer.Enabled = running;
         }
 
         private void HandleTripChanged(TransitInfo info)

@@ -144,16 +144,16 @@ namespace GalmeLio.Core.Services.Trips
                         do
                         {
                             attemptsCount--;
-                            var updatedTripStops = await networkService.GetTripStopsAsync(transitInfo.TripId.ToString());
+                            updatedTripStopsResponse = await networkService.GetTripStopsAsync(transitInfo.TripId.ToString());
 
-                            if (updatedTripStops.IsSuccessful)
+                            if (updatedTripStopsResponse.IsSuccessful)
                             {
-                                tripDetails.Stops = updatedTripStops.Data.Stops.OrderBy(s => s.Value.StopNumber)
+                                tripDetails.Stops = updatedTripStopsResponse.Data.Stops.OrderBy(s => s.Value.StopNumber)
                                     .ToDictionary(d => d.Key, d => d.Value);
 
                                 await detailsStorage.Update(tripDetails, false);
                             }
-                        } while (departureResponse.Status == NetworkReponseStatus.NoConnection &&
+                        } while (updatedTripStopsResponse.Status == NetworkReponseStatus.NoConnection &&
                                  Connectivity.NetworkAccess == NetworkAccess.Internet &&
                                  attemptsCount > 0);
                     }
@@ -170,7 +170,7 @@ namespace GalmeLio.Core.Services.Trips
                 });
             }
 
-            if ((departureResponse?.IsSuccessful ?? false) && (departureResponse?.IsSuccessful ?? false) ||
+            if ((departureResponse?.IsSuccessful ?? false) && (updatedTripStopsResponse?.IsSuccessful ?? false) ||
                 !executeOnline)
             {
                 if (tripDetails.TripType == TripType.G2D)
@@ -469,6 +469,7 @@ namespace GalmeLio.Core.Services.Trips
 
             if (result.IsSuccessful)
             {
+                operatorSubscription?.Dispose();
                 operatorSubscription = Observable.Interval(TimeSpan.FromMinutes(1)).Subscribe(
                     async t =>
                     {

@@ -103,6 +103,7 @@ namespace GalmeLio.Core.Settings.Application.User
                             }
                             break;
                         case NetworkReponseStatus.NoConnection:
+                        default:
                             result = Models.Network.Result<object, ErrorServiceResponse>.BadRequest(new ErrorServiceResponse() {
                                 ErrorMessage = Localization.NoConnection
                             });
@@ -124,6 +125,7 @@ namespace GalmeLio.Core.Settings.Application.User
                         userSettings.MinTimeBeforeStartOfShift = opsZoneInfoResponse.Data.MinTimeBeforeStartOfShift;
                         break;
                     case false:
+                        userSettings.ClearSettings();
                         result = Models.Network.Result<object, ErrorServiceResponse>.BadRequest(new ErrorServiceResponse() {
                             ErrorMessage = Localization.NoConnection
                         });
@@ -183,6 +185,7 @@ namespace GalmeLio.Core.Settings.Application.User
                                     });
                                 break;
                             case NetworkReponseStatus.NoConnection:
+                            default:
                                 result = Models.Network.Result<CheckInInfo, ErrorServiceResponse>.BadRequest(new ErrorServiceResponse() {
                                     ErrorMessage = Localization.NoConnection
                                 });
@@ -213,6 +216,7 @@ namespace GalmeLio.Core.Settings.Application.User
                             });
                             break;
                         case NetworkReponseStatus.NoConnection:
+                        default:
                             result = Models.Network.Result<object, ErrorServiceResponse>.NoConnection();
                             break;
                     }
