@@ -49,6 +49,8 @@ namespace GalmeLio.Droid.NativeServices
                     var provider = manager.GetBestProvider(criteria, true);
                     if (provider == null)
                     {
+                        StopForeground(true);
+                        StopSelf();
                         return StartCommandResult.NotSticky;
                     }
 

@@ -37,7 +37,8 @@ namespace GalmeLio.Droid.Renderers
         private void SetColors()
         {
             Control.SetTextColor(Element.TextColor.ToAndroid());
-            Element.BackgroundColor = Color.FromRgba(Element.BackgroundColor.R, Element.BackgroundColor.G, Element.BackgroundColor.B, this.Element.IsEnabled ? 1 : 0.6);
+            if (!Element.BackgroundColor.IsDefault)
+                Element.BackgroundColor = Color.FromRgba(Element.BackgroundColor.R, Element.BackgroundColor.G, Element.BackgroundColor.B, this.Element.IsEnabled ? 1 : 0.6);
         }
     }
 }

@@ -81,7 +81,7 @@ namespace GalmeLio.Droid.Services
                     Task.Delay(2000).ContinueWith((t) =>
                     {
                         dialog.Dismiss();
-                        promise.SetResult(true);
+                        promise.TrySetResult(true);
                     });
                 }
             });

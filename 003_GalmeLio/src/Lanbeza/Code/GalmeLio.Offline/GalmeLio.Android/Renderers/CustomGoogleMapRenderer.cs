@@ -248,6 +248,7 @@ namespace GalmeLio.Droid.Renderers
             var markerLayout = BitmapDescriptorFactory.FromResource(Resource.Drawable.vehicle_pin);
             var marker = new MarkerOptions().SetPosition(new LatLng(this.Element.CurrentPosition.X, this.Element.CurrentPosition.Y)).SetIcon(markerLayout);
             this.vehicleMarker = this.googleMap.AddMarker(marker);
+            this.vehicleMarker.Visible = this.Element.IsCurrentLocationVisible;
         }
 
         private void OnMapReady(GoogleMap map)
