@@ -26,6 +26,18 @@ namespace GalmeLio.Tests.App
         }
 
         [Fact]
+        public void An_outline_activity_button_enabled_again_keeps_its_white_background()
+        {
+            TestApp.FreshDevice();
+            TestApp.RunHere();
+            var view = new GalmeLio.Views.ActivityButtonView { IsFilled = false, IsEnabled = false };
+
+            view.IsEnabled = true;
+
+            Assert.Equal(Color.White, view.FindByName<Button>("button").BackgroundColor);
+        }
+
+        [Fact]
         public void Bindings_carry_values_both_ways()
         {
             TestApp.FreshDevice();

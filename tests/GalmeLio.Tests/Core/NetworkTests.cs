@@ -6,6 +6,7 @@ using GalmeLio.Core.Models.Authorization;
 using GalmeLio.Core.Models.Beacon;
 using GalmeLio.Core.Models.ShiftEnd;
 using GalmeLio.Core.Models.Trips;
+using GalmeLio.Core.Network.Trips.Abstraction;
 using GalmeLio.Core.Resources;
 using GalmeLio.Core.Services;
 using GalmeLio.Core.Services.Base;
@@ -86,6 +87,9 @@ namespace GalmeLio.Tests.Core
             var g2d = (await Resolve<IStorage<TripDetails>>().GetAllAsync()).Single(t => t.TripType == TripType.G2D);
             Assert.DoesNotContain(g2d.Stops.Values, s => s.StopStatus == StopCompletionStatus.Cancelled);
             Assert.Equal(Enumerable.Range(0, g2d.Stops.Count), g2d.Stops.Values.Select(s => (int)s.StopNumber).OrderBy(n => n));
+
+            var later = new SearchRequest { NumericFilters = { new NumericFilter { FieldName = "tripDateTime", OperationType = "GTE", Value = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeMilliseconds() } } };
+            Assert.Equal(TripType.G2D, (await Resolve<ITripsNetworkService>().SearchAsync(later)).Data.Trips.Single().TripType); // the criteria reach the server
         }
 
         [Fact]
@@ -110,6 +114,14 @@ namespace GalmeLio.Tests.Core
             Assert.Equal(SyncService.Status.Empty, await sync.SynchronizationTask);
             Assert.Empty(await Resolve<IStorage<SyncUnit>>().GetAllAsync());
             Assert.Single(TestApp.BackendState().GetProperty("locations").EnumerateArray());
+
+            TestApp.StopBackend(); // online, but the server does not answer: the queue stops instead of retrying at once forever
+            try
+            {
+                await sync.AddToQueueAsync(Unit(new CurrentLocationRequest(new GeoPoint(48.9, 2.4))));
+                Assert.Equal(SyncService.Status.ConnectivityBlocked, await sync.SynchronizationTask.WaitAsync(TimeSpan.FromSeconds(30)));
+            }
+            finally { TestApp.FreshBackend(); }
         }
 
         static SyncUnit Unit(IUnitData data) => new SyncUnit { Data = data, Type = data.GetType() };

@@ -26,9 +26,15 @@ namespace GalmeLio.Tests.Core
             await storage.Update(new TripModel { Id = "a", AdultCount = 3 });
             Assert.Equal(3, (await storage.GetById("a")).AdultCount);
 
+            TripModel seenA = null;
+            using var onA = (await storage.GetObservableByIdAsync("a")).Subscribe(t => seenA = t);
             await storage.Remove(new TripModel { Id = "a" });
             Assert.Null(await storage.GetById("a"));
             Assert.Equal(new[] { "b" }, seen.Select(t => t.Id));
+
+            await storage.Update(new TripModel { Id = "a", AdultCount = 4 }); // added again: a new observer sees it
+            using var onNewA = (await storage.GetObservableByIdAsync("a")).Subscribe(t => seenA = t);
+            Assert.Equal(4, seenA.AdultCount);
 
             await storage.ResetStorageAsync();
             Assert.Null(seen);

@@ -17,6 +17,8 @@ using GalmeLio.Core.Services;
 using GalmeLio.Core.Services.Base;
 using GalmeLio.Core.Services.Base.Abstraction;
 using GalmeLio.Core.Services.Beacon;
+using GalmeLio.Core.Settings;
+using GalmeLio.Core.Settings.Base.Abstraction;
 using MvvmCross;
 using Xunit;
 using Status = GalmeLio.Core.Services.Base.SyncService.Status;
@@ -96,6 +98,7 @@ namespace GalmeLio.Tests.Jobs
             var state = TestApp.BackendState();
             Assert.Equal("The front door is stuck", state.GetProperty("emergencies")[0].GetProperty("body").GetProperty("notice").GetString());
             Assert.Equal(JsonValueKind.Null, state.GetProperty("vehicles")[0].GetProperty("driver").ValueKind);
+            Assert.Null(Mvx.IoCProvider.Resolve<IUserSettings>().OperationPhoneNumber); // the app forgot the driver's settings, not only their stored copies
         }
 
         [Fact]
@@ -116,18 +119,24 @@ namespace GalmeLio.Tests.Jobs
         public void BeaconSendsThePositionOutOfTripAndRoutePointsOnTrip()
         {
             LoggedIn();
+            System.Timers.Timer timer(string name) => (System.Timers.Timer)typeof(BeaconService).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(Mvx.IoCProvider.Resolve<IBeaconService>());
+            var onTripTimerRuns = false;
 
             Play(new object[] { "gps 48.85 2.35", Beacon("OutOfTripTimer_Elapsed") }.Concat(ToFirstTrip)
-                .Concat(new object[] { "gps 48.851 2.351", "gps 48.852 2.352", Beacon("OnTripTimer_Elapsed") }).ToArray());
+                .Concat(new object[] { "gps 48.851 2.351", "gps 48.852 2.352", Beacon("OnTripTimer_Elapsed"), (Action)(() =>
+                {
+                    Mvx.IoCProvider.Resolve<IUserSettings>().TripRoutePositionFrequency = 1; // the ops zone's frequency set again while on trip
+                    onTripTimerRuns = timer("onTripTimer").Enabled;
+                }) }).ToArray());
 
             var state = TestApp.BackendState();
             Assert.Equal(new[] { 48.85, 48.852 }, Latitudes(state).Distinct()); // the app's own one-minute tick may send a position again on a slow run
             var route = state.GetProperty("routePoints")[0];
             Assert.Equal(Trip1, route.GetProperty("tripId").GetString());
             Assert.Equal(new[] { 48.851, 48.852 }, route.GetProperty("body").GetProperty("routePoints").EnumerateArray().Select(p => p.GetProperty("pointLatitude").GetDouble()));
-            var beacon = Mvx.IoCProvider.Resolve<IBeaconService>();
-            Assert.All(new[] { "onTripTimer", "outOfTripTimer" }, timer => // the ops zone's frequencies: 1 minute
-                Assert.Equal(60000, ((System.Timers.Timer)typeof(BeaconService).GetField(timer, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(beacon)).Interval));
+            Assert.All(new[] { "onTripTimer", "outOfTripTimer" }, name => Assert.Equal(60000, timer(name).Interval)); // the ops zone's frequencies: 1 minute
+            Assert.True(onTripTimerRuns);
         }
 
         [Fact]
@@ -150,6 +159,20 @@ namespace GalmeLio.Tests.Jobs
 
             Assert.Contains("dialog: Your trip was cancelled by the operator. If you have any questions, please contact the Client Support. Is there", screens);
             Assert.Contains("[AllTripsPage]\nlist: 2 items\n  [0] Completed | Paris Centre - CDG Airport Terminal 2E", TestApp.LastScreen(screens));
+        }
+
+        [Fact]
+        public void ATripWhoseStatusTheServerRefusesIsNotTakenForCancelled()
+        {
+            LoggedIn();
+            IStorage<TransitInfo> storage() => Mvx.IoCProvider.Resolve<IStorage<TransitInfo>>();
+            var (handled, kept) = (true, 0);
+
+            Play((Action)(() => storage().Update(new TransitInfo(Guid.Empty.ToString()))), // a trip the server does not know (404)
+                (Action)(async () => { handled = await Sync.ErrorHandler.HandleErrorAsync(); kept = (await storage().GetAllAsync()).Count; }));
+
+            Assert.False(handled);
+            Assert.Equal(1, kept);
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace GalmeLio.Tests.Jobs
             Assert.Contains("markers: vehicle_pin at 0,0; outstanding_task 1 at 48.8556,2.3585; outstanding_task 2 at 48.8738,2.332; at_destination at 49.004,2.571", TestApp.LastScreen(screens));
             Assert.Contains("button: Start Now (disabled)", TestApp.LastScreen(screens)); // the shift is not running
 
-            screens = TestApp.Run("tap Start Shift", "pick 0 0", "answer YES", "pick 0 1", "tap Refresh", "back", "pick 0 0", "net off", "tap Start Now", "answer OK", "net on", "tap Start Now");
+            screens = TestApp.Run("tap Start Shift", "pick 0 0", "answer YES", "pick 0 1", "tap Refresh", "back", "pick 0 0", "net off", "tap Refresh", "tap Start Now", "answer OK", "net on", "tap Start Now");
             Assert.Contains("button: Start Now (disabled)", After(screens, "pick 0 1")); // the G2D trip is 3 hours away
             Assert.Contains("markers: vehicle_pin at 0,0; at_destination at 48.7233,2.3795; outstanding_task 1 at 48.849,2.337; outstanding_task 2 at 48.8655,2.376\n", After(screens, "tap Refresh")); // not its cancelled stop
             Assert.Contains("button: Start Now\n", After(screens, "pick 0 0", 2));
@@ -156,7 +156,7 @@ namespace GalmeLio.Tests.Jobs
         {
             TestApp.FreshBackend(Seed(-5, 0));
             TestApp.FreshDevice();
-            var screens = TestApp.Run(AtGate.Concat(Board("264801"))
+            var screens = TestApp.Run(AtGate.Concat(new[] { "tap Report Bus Departure", "answer CANCEL" }).Concat(Board("264801")) // cancelled: nobody is left behind
                 .Concat(new[] { "tap Report Bus Departure", "answer CONFIRM", "tap Report Bus Arrival", "tap Complete Trip", "gps 48.849 2.337" }).ToArray());
             Assert.Contains("[2] Lea Laurent | Booking No: | 517320 | Num of Passengers: | 3 | Status: | Assigned", After(screens, "tap Confirm"));
             Assert.Contains("dialog: Cannot trip because of no passengers [CONFIRM][CANCEL]", After(screens, "tap Report Bus Departure"));
