@@ -176,24 +176,9 @@ namespace GalmeLio.ViewModels
             }
         }
 
-        protected async void SingleExecute<T>(Func<T, Task> func, T param)
+        protected void SingleExecute<T>(Func<T, Task> func, T param)
         {
-            if (isExecuting)
-                return;
-
-            isExecuting = true;
-            try
-            {
-                await func(param);
-            }
-            catch (Exception exc)
-            {
-                System.Console.WriteLine("BaseViewModel command exception: " + exc);
-            }
-            finally
-            {
-                isExecuting = false;
-            }
+            SingleExecute(() => func(param));
         }
 
         protected virtual async Task LogOutAsync()
