@@ -1,6 +1,6 @@
 // Stand-in for the maker's Java library com.valsalin.play.services.vision (CameraSource, its Builder,
 // DefaultConfigurator, BuildConfig; no registry serves its jar) and the android.hardware.Camera it opens:
-// the Java side that the JNI stand-in (Runtime/Jvm.cs) calls for the camera binding (001). Its camera
+// the Java side that the JNI stand-in (Runtime/Jvm.cs) calls for the camera binding. Its camera
 // keeps its settings and takes empty pictures.
 using System;
 using Android.Runtime;

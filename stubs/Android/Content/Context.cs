@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Content (Context, ContextWrapper, Intent, ComponentName; Context is also the type
-// that the camera binding (001) takes), Android.Content.PM (PackageManager: no navigator app until one is installed from
+// that the camera binding takes), Android.Content.PM (PackageManager: no navigator app until one is installed from
 // its market page) and Android.Content.Res.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Hardware.Camera (with Camera.Size and the callback interfaces):
-// the types that the camera binding (001) names; the stand-in Java camera is in Camera/VisionCameraDevice.cs.
+// the types that the camera binding names; the stand-in Java camera is in Camera/VisionCameraDevice.cs.
 using System;
 using Android.Runtime;
 

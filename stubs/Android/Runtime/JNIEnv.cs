@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Runtime.JNIEnv, JValue and JNINativeWrapper: the JNI calls that the
-// camera binding (001) makes, answered by the stand-in Java VM (Jvm.cs).
+// camera binding makes, answered by the stand-in Java VM (Jvm.cs).
 using System;
 using System.Runtime.InteropServices;
 using Java.Interop;

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Views.ISurfaceHolder: the type that the camera binding (001) takes.
+// Stand-in for Mono.Android's Android.Views.ISurfaceHolder: the type that the camera binding takes.
 using Android.Runtime;
 
 namespace Android.Views

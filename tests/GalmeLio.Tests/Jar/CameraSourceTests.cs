@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GalmeLio.Tests.Jar
 {
-    // The camera binding (001) on the Android stand-in's JNI: the example's path, checked on the stand-in camera.
+    // The camera binding on the Android stand-in's JNI: the example's path, checked on the stand-in camera.
     public class CameraSourceTests
     {
         class Shutter : Java.Lang.Object, CameraSource.IShutterCallback

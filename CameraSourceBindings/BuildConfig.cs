@@ -10,11 +10,11 @@ namespace Com.Valsalin.Play.Services.Vision
 	public sealed class BuildConfig : global::Java.Lang.Object {
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.valsalin.play.services.vision']/class[@name='BuildConfig']/field[@name='APPLICATION_ID']"
 		[global::Android.Runtime.RegisterAttribute ("APPLICATION_ID")]
-		public const string ApplicationId = (string) "com.valsalin.play.services.vision";
+		public const string ApplicationId = "com.valsalin.play.services.vision";
 
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.valsalin.play.services.vision']/class[@name='BuildConfig']/field[@name='BUILD_TYPE']"
 		[global::Android.Runtime.RegisterAttribute ("BUILD_TYPE")]
-		public const string BuildType = (string) "debug";
+		public const string BuildType = "debug";
 
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.valsalin.play.services.vision']/class[@name='BuildConfig']/field[@name='DEBUG']"
 		[global::Android.Runtime.RegisterAttribute ("DEBUG")]
@@ -26,15 +26,15 @@ namespace Com.Valsalin.Play.Services.Vision
 
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.valsalin.play.services.vision']/class[@name='BuildConfig']/field[@name='FLAVOR']"
 		[global::Android.Runtime.RegisterAttribute ("FLAVOR")]
-		public const string Flavor = (string) "";
+		public const string Flavor = "";
 
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.valsalin.play.services.vision']/class[@name='BuildConfig']/field[@name='VERSION_CODE']"
 		[global::Android.Runtime.RegisterAttribute ("VERSION_CODE")]
-		public const int VersionCode = (int) 1;
+		public const int VersionCode = 1;
 
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.valsalin.play.services.vision']/class[@name='BuildConfig']/field[@name='VERSION_NAME']"
 		[global::Android.Runtime.RegisterAttribute ("VERSION_NAME")]
-		public const string VersionName = (string) "1.0";
+		public const string VersionName = "1.0";
 		internal static readonly global::Java.Interop.JniPeerMembers _members = new XAPeerMembers ("com/valsalin/play/services/vision/BuildConfig", typeof (BuildConfig));
 		internal static new IntPtr class_ref {
 			get {
