@@ -40,7 +40,7 @@ namespace GalmeLio.Droid.NativeServices
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            if (intent.Action.Equals("start_service"))
+            if (intent.Action.Equals(Constants.ActionStartService))
             {
                 if (!isStarted)
                 {
@@ -65,7 +65,7 @@ namespace GalmeLio.Droid.NativeServices
                     isStarted = true;
                 }
             }
-            else if (intent.Action.Equals("stop_service"))
+            else if (intent.Action.Equals(Constants.ActionStopService))
             {
                 manager.RemoveUpdates(this);
 
@@ -86,7 +86,7 @@ namespace GalmeLio.Droid.NativeServices
         public override void OnDestroy()
         {
             var notificationManager = (NotificationManager)GetSystemService(NotificationService);
-            notificationManager.Cancel(10000);
+            notificationManager.Cancel(Constants.ServiceRunningNotificationId);
 
             isStarted = false;
 
@@ -101,7 +101,7 @@ namespace GalmeLio.Droid.NativeServices
             var applicationName = GetApplicationName(this);
             var messageText = string.Format(global::GalmeLio.Core.Resources.Localization.LocationSharingMessage, applicationName);
 
-            if ((int)Build.VERSION.SdkInt >= 26) // Check for Oreo and above
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O) // Check for Oreo and above
             {
                 var channelId = "com.briredex.galmelio.locationservice";
                 var channelDescription = "LocationService";
@@ -128,7 +128,7 @@ namespace GalmeLio.Droid.NativeServices
                     .Build();
             }
 
-            StartForeground(10000, notification);
+            StartForeground(Constants.ServiceRunningNotificationId, notification);
         }
 
         private PendingIntent BuildIntentToShowMainActivity()

@@ -58,9 +58,9 @@ namespace GalmeLio.Droid.Services
 
         private async void StartService()
         {
-            var backGroundLocationPermissionStatus = await Permissions.CheckStatusAsync<Permissions.LocationAlways>();
+            var backgroundLocationPermissionStatus = await Permissions.CheckStatusAsync<Permissions.LocationAlways>();
             var activeLocationPermissionStatus = await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>();
-            var hasPermission = backGroundLocationPermissionStatus == PermissionStatus.Granted || activeLocationPermissionStatus == PermissionStatus.Granted;
+            var hasPermission = backgroundLocationPermissionStatus == PermissionStatus.Granted || activeLocationPermissionStatus == PermissionStatus.Granted;
 
             if (isRunning || !hasPermission)
             {
@@ -69,7 +69,7 @@ namespace GalmeLio.Droid.Services
 
             isRunning = true;
             startServiceIntent = new Intent(CurrentActivity, typeof(NativeServices.LocationService));
-            startServiceIntent.SetAction("start_service");
+            startServiceIntent.SetAction(Constants.ActionStartService);
             CurrentActivity.StartService(startServiceIntent);
         }
 
@@ -82,7 +82,7 @@ namespace GalmeLio.Droid.Services
 
             isRunning = false;
             stopServiceIntent = new Intent(CurrentActivity, typeof(NativeServices.LocationService));
-            stopServiceIntent.SetAction("stop_service");
+            stopServiceIntent.SetAction(Constants.ActionStopService);
             CurrentActivity.StopService(stopServiceIntent);
         }
 
