@@ -85,7 +85,7 @@ namespace GalmeLio.Droid.Renderers
 
             this.googleMap.Clear();
 
-            this.AddVechicleMarker();
+            this.AddVehicleMarker();
 
             if (markers == null)
             {
@@ -115,18 +115,15 @@ namespace GalmeLio.Droid.Renderers
                 {
                     if (customMapMarker.IsCompleted)
                     {
-                        int? onRouteNumber = customMapMarker.OnRouteNumber;
-                        markerLayout = BitmapDescriptorFactory.FromBitmap(this.GetPinBitmap(onRouteNumber.ToString(), Resource.Drawable.completed_task));
+                        markerLayout = BitmapDescriptorFactory.FromBitmap(this.GetPinBitmap(customMapMarker.OnRouteNumber.ToString(), Resource.Drawable.completed_task));
                     }
                     else if (customMapMarker.IsUpcoming)
                     {
-                        int? onRouteNumber = customMapMarker.OnRouteNumber;
-                        markerLayout = BitmapDescriptorFactory.FromBitmap(this.GetPinBitmap(onRouteNumber.ToString(), Resource.Drawable.next_task));
+                        markerLayout = BitmapDescriptorFactory.FromBitmap(this.GetPinBitmap(customMapMarker.OnRouteNumber.ToString(), Resource.Drawable.next_task));
                     }
                     else
                     {
-                        int? onRouteNumber = customMapMarker.OnRouteNumber;
-                        markerLayout = BitmapDescriptorFactory.FromBitmap(this.GetPinBitmap(onRouteNumber.ToString(), Resource.Drawable.outstanding_task));
+                        markerLayout = BitmapDescriptorFactory.FromBitmap(this.GetPinBitmap(customMapMarker.OnRouteNumber.ToString(), Resource.Drawable.outstanding_task));
                     }
                 }
                 var markerOptions = new MarkerOptions().SetPosition(new LatLng(customMapMarker.Position.X, customMapMarker.Position.Y)).SetIcon(markerLayout);
@@ -243,7 +240,7 @@ namespace GalmeLio.Droid.Renderers
             return angle * 180 / System.Math.PI;
         }
 
-        private void AddVechicleMarker()
+        private void AddVehicleMarker()
         {
             var markerLayout = BitmapDescriptorFactory.FromResource(Resource.Drawable.vehicle_pin);
             var marker = new MarkerOptions().SetPosition(new LatLng(this.Element.CurrentPosition.X, this.Element.CurrentPosition.Y)).SetIcon(markerLayout);

@@ -14,7 +14,6 @@ namespace GalmeLio.Droid.Services
 
         public override ListenableWorker.Result DoWork()
         {
-            bool result = true;
             var isShuttleAssigned = Mvx.IoCProvider.Resolve<IAuthService>().IsShuttleAssigned().Result;
 
             if (isShuttleAssigned)
@@ -29,7 +28,7 @@ namespace GalmeLio.Droid.Services
                 }
             }
 
-            return result ? (ListenableWorker.Result) new ListenableWorker.Result.Success() : new ListenableWorker.Result.Failure();
+            return new ListenableWorker.Result.Success();
         }
     }
 }

@@ -29,8 +29,8 @@ namespace GalmeLio.Droid.Services
                     break;
                 case Navigator.Default:
                     uri = Uri.Parse("google.navigation:");
-                    var maopIntent = new Intent(Intent.ActionView, uri);
-                    isAvailable = maopIntent.ResolveActivity(CrossCurrentActivity.Current.Activity.PackageManager) != null;
+                    var mapIntent = new Intent(Intent.ActionView, uri);
+                    isAvailable = mapIntent.ResolveActivity(CrossCurrentActivity.Current.Activity.PackageManager) != null;
                     break;
             }
 
@@ -39,22 +39,22 @@ namespace GalmeLio.Droid.Services
 
         public void Navigate(Navigator navigator, double latitude, double longitude)
         {
-            var strLAtitude = latitude.ToString().Replace(',', '.');
+            var strLatitude = latitude.ToString().Replace(',', '.');
             var strLongitude = longitude.ToString().Replace(',', '.');
             Intent intent = null;
 
             switch (navigator)
             {
                 case Navigator.Waze:
-                    intent = new Intent(Intent.ActionView, Uri.Parse("waze://?ll=" + strLAtitude + "%2C" + strLongitude + "&navigate=yes"));
+                    intent = new Intent(Intent.ActionView, Uri.Parse("waze://?ll=" + strLatitude + "%2C" + strLongitude + "&navigate=yes"));
                     break;
                 case Navigator.TomTom:
-                    intent = new Intent(Intent.ActionView, Uri.Parse("google.navigation:q=" + strLAtitude + "," + strLongitude + "&mode=d"));
+                    intent = new Intent(Intent.ActionView, Uri.Parse("google.navigation:q=" + strLatitude + "," + strLongitude + "&mode=d"));
                     var launchIntent = activity.PackageManager.GetLaunchIntentForPackage("com.tomtom.gplay.navapp");
                     intent.SetComponent(launchIntent.Component);
                     break;
                 case Navigator.Default:
-                    intent = new Intent(Intent.ActionView, Uri.Parse("google.navigation:q=" + strLAtitude + "," + strLongitude + "&mode=d"));
+                    intent = new Intent(Intent.ActionView, Uri.Parse("google.navigation:q=" + strLatitude + "," + strLongitude + "&mode=d"));
                     break;
             }
 

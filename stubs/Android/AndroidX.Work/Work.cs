@@ -16,7 +16,6 @@ public abstract class ListenableWorker : Java.Lang.Object
     public abstract class Result : Java.Lang.Object
     {
         public class Success : Result { }
-        public class Failure : Result { }
     }
 }
 
