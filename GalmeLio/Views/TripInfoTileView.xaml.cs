@@ -14,17 +14,17 @@ namespace GalmeLio.Views
         public ImageSource IconSource
         {
             get { return (ImageSource)GetValue(IconSourceProperty); }
-            set { SetValue(IconSourceProperty, (object)value); }
+            set { SetValue(IconSourceProperty, value); }
         }
         public string PlaceholderText
         {
             get { return GetValue(PlaceholderTextProperty)?.ToString(); }
-            set { SetValue(PlaceholderTextProperty, (object)value); }
+            set { SetValue(PlaceholderTextProperty, value); }
         }
         public string Text
         {
             get { return GetValue(TextProperty)?.ToString(); }
-            set { SetValue(TextProperty, (object)value); }
+            set { SetValue(TextProperty, value); }
         }
 
         public TripInfoTileView()

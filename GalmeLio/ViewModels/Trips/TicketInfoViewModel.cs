@@ -123,9 +123,9 @@ namespace GalmeLio.ViewModels.Trips
 			UserInitials = booking.Initials;
 			UserFullName = booking.FullName;
 			IsAnonimous = booking.IsAnonimous;
-			Adults = booking.AdultCount == 1L ? Localization.Adult : string.Format(Localization.Adults, (object)booking.AdultCount);
-			Children = booking.InfantCount == 1L ? Localization.Child : string.Format(Localization.Children, (object)booking.InfantCount);
-			ExtraPlace = string.Format(Localization.ExtraLuggage, (object)booking.ExtraPlaceCount);
+			Adults = booking.AdultCount == 1L ? Localization.Adult : string.Format(Localization.Adults, booking.AdultCount);
+			Children = booking.InfantCount == 1L ? Localization.Child : string.Format(Localization.Children, booking.InfantCount);
+			ExtraPlace = string.Format(Localization.ExtraLuggage, booking.ExtraPlaceCount);
 			PhoneNumber = booking.BookingUserPhone;
 			TripNumber = booking.BoardingCode;
 			Status = booking.BookingStatus.HumanizeWithLocale();
