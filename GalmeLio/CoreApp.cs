@@ -121,7 +121,7 @@ namespace GalmeLio
             Mvx.IoCProvider.RegisterType<IUserService, UserService>();
             
         }
-        void SetupAppStartAsync()
+        void SetupAppStart()
         {
             Mvx.IoCProvider.Resolve<ILocalizationService>().SetCurrentLanguage();
             if (Mvx.IoCProvider.Resolve<IAuthService>().IsShuttleAssigned().Result)

@@ -21,7 +21,7 @@ namespace GalmeLio
             this.beaconService = beaconService;
         }
 
-        /// <summary>The routing of CoreApp.SetupAppStartAsync; "periodSelected" read as a bool (logout sets it false).</summary>
+        /// <summary>The routing of CoreApp.SetupAppStart; "periodSelected" read as a bool (logout sets it false).</summary>
         protected override async Task NavigateToFirstViewModel(object hint = null)
         {
             if (await authService.IsShuttleAssigned())

@@ -24,14 +24,14 @@ namespace GalmeLio
         private readonly IMvxNavigationService navigationService;
         private readonly IOnTripNetworkService onTripNetworkService;
         private readonly IUserNetworkService userNetworkService;
-        private readonly IStorage<TransitInfo> transitInfotorage;
+        private readonly IStorage<TransitInfo> transitInfoStorage;
         private readonly IDialogService dialogService;
 
-        public SyncErrorHandler(IOnTripNetworkService onTripNetworkService, IUserNetworkService userNetworkService, IStorage<TransitInfo> transitInfotorage, IDialogService dialogService, IMvxNavigationService navigationService)
+        public SyncErrorHandler(IOnTripNetworkService onTripNetworkService, IUserNetworkService userNetworkService, IStorage<TransitInfo> transitInfoStorage, IDialogService dialogService, IMvxNavigationService navigationService)
         {
             this.onTripNetworkService = onTripNetworkService;
             this.userNetworkService = userNetworkService;
-            this.transitInfotorage = transitInfotorage;
+            this.transitInfoStorage = transitInfoStorage;
             this.dialogService = dialogService;
             this.navigationService = navigationService;
         }
@@ -42,7 +42,7 @@ namespace GalmeLio
                 return false;
             if (result.Status == NetworkReponseStatus.Success && result.Data?.Status == VehicleStatus.DriverAssigned)
             {
-                var transitInfo = (await transitInfotorage.GetAllAsync()).FirstOrDefault();
+                var transitInfo = (await transitInfoStorage.GetAllAsync()).FirstOrDefault();
                 if (transitInfo == null)
                     return false;
                 var tripStatusResult = await onTripNetworkService.GetTripStatusAsync(transitInfo.TripId.ToString());
@@ -52,7 +52,7 @@ namespace GalmeLio
                 {
                     if (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.Any())
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
-                    await transitInfotorage.ResetStorageAsync(); // the trip is over: a next AllTrips must not resume it
+                    await transitInfoStorage.ResetStorageAsync(); // the trip is over: a next AllTrips must not resume it
                     await dialogService.ShowDialogAsync(string.Empty, Localization.TripCanceledByOperator, null,
                             () => navigationService.Navigate<AllTripsViewModel>());
                 }

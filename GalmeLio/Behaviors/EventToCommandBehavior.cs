@@ -18,7 +18,7 @@ namespace GalmeLio.Behaviors
 
         public object CommandParameter
         {
-            get { return (object)GetValue(CommandParameterProperty); }
+            get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
         }
 
@@ -39,9 +39,9 @@ namespace GalmeLio.Behaviors
             };
             bindable.BindingContextChanged += _bindingContextChanged;
 
-            var handlerA = new Action<object, object>(OnEventExecuted);
+            var handler = new Action<object, object>(OnEventExecuted);
             var eventInfo = bindable.GetType().GetEvent(EventName);
-            _eventHandler = ConvertDelegate(handlerA, eventInfo.EventHandlerType);
+            _eventHandler = ConvertDelegate(handler, eventInfo.EventHandlerType);
 
             bindable.GetType().GetEvent(EventName).AddEventHandler(bindable, _eventHandler);
         }

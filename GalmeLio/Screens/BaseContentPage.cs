@@ -23,7 +23,7 @@ namespace GalmeLio.Screens
 
         protected NotificationView NotificationView { get; set; }
 
-        private readonly IBeaconService locationService;
+        private readonly IBeaconService beaconService;
         private readonly IDialogService dialogService;
         private bool alertIsDisplayed { get { return NotificationView.TranslationY > 5; } }
 
@@ -46,15 +46,15 @@ namespace GalmeLio.Screens
             {
                 if (e.PropertyName == "Content" && isFirstInitialization && Content is Grid mainGrid && NotificationsEnabled)
                 {
-                    AddNotificatioView(mainGrid);
+                    AddNotificationView(mainGrid);
                 }
             };
 
-            locationService = Mvx.IoCProvider.Resolve<IBeaconService>();
+            beaconService = Mvx.IoCProvider.Resolve<IBeaconService>();
             dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
         }
 
-        private void AddNotificatioView(Grid grid)
+        private void AddNotificationView(Grid grid)
         {
             isFirstInitialization = false;
 
@@ -95,11 +95,11 @@ namespace GalmeLio.Screens
                 });
             };
 
-            locationService.GetCurrentLocationObservable().Subscribe((locArgs) =>
+            beaconService.GetCurrentLocationObservable().Subscribe((location) =>
             {
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet) return;
 
-                if (locArgs.IsEmpty)
+                if (location.IsEmpty)
                 {
                     Device.InvokeOnMainThreadAsync(async () =>
                     {

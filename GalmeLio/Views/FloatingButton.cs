@@ -51,11 +51,11 @@ namespace GalmeLio.Views
             };
 
             Content = frame;
-            GestureRecognizers.Add(new TapGestureRecognizer(ExecuteComand));
+            GestureRecognizers.Add(new TapGestureRecognizer(ExecuteCommand));
 
         }
 
-        private void ExecuteComand(View view, object arg) 
+        private void ExecuteCommand(View view, object arg) 
         {
             if (Command == null)
                 return;

@@ -24,11 +24,11 @@ namespace GalmeLio.Screens.Trips
             base.OnAppearing();
             if (Device.RuntimePlatform == "Android")
             {
-                var templatedItems = BookingList.GetType().GetRuntimeProperties().FirstOrDefault(info => info.Name == "TemplatedItems");
-                if (templatedItems != null)
+                var templatedItemsProperty = BookingList.GetType().GetRuntimeProperties().FirstOrDefault(info => info.Name == "TemplatedItems");
+                if (templatedItemsProperty != null)
                 {
-                    var view = templatedItems.GetValue(BookingList);
-                    foreach (ViewCell item in (view as ITemplatedItemsList<Cell>))
+                    var templatedItemsList = templatedItemsProperty.GetValue(BookingList);
+                    foreach (ViewCell item in (templatedItemsList as ITemplatedItemsList<Cell>))
                     {
                         item.ForceUpdateSize();
                     }

@@ -2,7 +2,7 @@ using MvvmCross.Navigation.EventArguments;
 
 namespace GalmeLio.ViewModels.Boarding
 {
-    /// <summary>The other half: the camera runs while the page is shown and its permission is checked then.</summary>
+    /// <summary>The camera runs while the page is shown and its permission is checked then.</summary>
     public partial class EnterTicketViewModel
     {
         public override void ViewAppearing()

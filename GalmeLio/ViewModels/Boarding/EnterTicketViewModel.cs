@@ -6,7 +6,7 @@ using GalmeLio.Core.Resources;
 using GalmeLio.Core.Services.Platform.Abstraction;
 using GalmeLio.Core.Services.Trips.Abstraction;
 using GalmeLio.Core.Settings.Application.Platform.Abstraction;
-using GalmeLio.Extenssions;
+using GalmeLio.Extensions;
 using Microsoft.AppCenter.Analytics;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -68,8 +68,8 @@ namespace GalmeLio.ViewModels.Boarding
             await Navigation.ReplaceAsync<ManualEnterTicketViewModel, TripDetails>(tripDetails);
         });
 
-        private IMvxCommand _switchFlashlightommand;
-        public IMvxCommand SwitchFlashlightCommand => _switchFlashlightommand ??= new MvxCommand(async () =>
+        private IMvxCommand _switchFlashlightCommand;
+        public IMvxCommand SwitchFlashlightCommand => _switchFlashlightCommand ??= new MvxCommand(async () =>
         {
             TorchEnabled = !TorchEnabled;
         });
@@ -148,7 +148,7 @@ namespace GalmeLio.ViewModels.Boarding
                     Preferences.Set("isCameraPermissionRequested", true);
                 }
 
-                var viewModel = new FullScreenDialogData(
+                var dialogData = new FullScreenDialogData(
                     "Problem_camera",
                     Localization.EnableСameraAlert,
                     Localization.EnableСamera,
@@ -168,7 +168,7 @@ namespace GalmeLio.ViewModels.Boarding
                 if (!PermissionGranted)
                 {
                     isPermissionOverlayDisplayed = true;
-                    await Dialog.ShowFullScreenDialog(viewModel, false);
+                    await Dialog.ShowFullScreenDialog(dialogData, false);
                 }
                 else
                 {

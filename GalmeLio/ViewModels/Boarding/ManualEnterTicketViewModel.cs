@@ -4,7 +4,7 @@ using GalmeLio.Core.Models.Network;
 using GalmeLio.Core.Models.Trips;
 using GalmeLio.Core.Resources;
 using GalmeLio.Core.Services.Trips.Abstraction;
-using GalmeLio.Extenssions;
+using GalmeLio.Extensions;
 using Microsoft.AppCenter.Analytics;
 using MvvmCross.Commands;
 using System.Linq;

@@ -20,7 +20,7 @@ namespace GalmeLio.ViewModels.Login
         private readonly IBeaconService beaconService;
         private readonly IUserSettings userSettings;
         private IMvxCommand _switchToScanCommand;
-        private IMvxCommand _ChangeUserCommand;
+        private IMvxCommand _changeUserCommand;
         private IMvxCommand _checkinCommand;
         #endregion
 
@@ -33,8 +33,8 @@ namespace GalmeLio.ViewModels.Login
         public IMvxCommand SwitchToScanCommand => _switchToScanCommand ??
             (_switchToScanCommand = new MvxCommand(async () => await Navigation.Navigate<SelectShuttleViewModel>()));
 
-        public IMvxCommand ChangeUserCommand => _ChangeUserCommand ??
-            (_ChangeUserCommand = new MvxCommand(async () =>
+        public IMvxCommand ChangeUserCommand => _changeUserCommand ??
+            (_changeUserCommand = new MvxCommand(async () =>
             {
                 await Dialog.ShowDialogAsync(null, Core.Resources.Localization.LogOutQuestion, Core.Resources.Localization.LogOut, async () => await LogOutAsync(), null, () => { });
             }));

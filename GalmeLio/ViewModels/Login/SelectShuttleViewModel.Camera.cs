@@ -2,7 +2,7 @@ using MvvmCross.Navigation.EventArguments;
 
 namespace GalmeLio.ViewModels.Login
 {
-    /// <summary>The other half: the camera runs while the page is shown and its permission is checked then.</summary>
+    /// <summary>The camera runs while the page is shown and its permission is checked then.</summary>
     public partial class SelectShuttleViewModel
     {
         public override void ViewAppearing()
@@ -14,11 +14,11 @@ namespace GalmeLio.ViewModels.Login
 
         public override void ViewDestroy(bool viewFinishing = true)
         {
-            Navigation.WillNavigate -= CloseFlyoutOnAppearing;
+            Navigation.WillNavigate -= OnWillNavigate;
             base.ViewDestroy(viewFinishing);
         }
 
-        private void CloseFlyoutOnAppearing(object sender, IMvxNavigateEventArgs e)
+        private void OnWillNavigate(object sender, IMvxNavigateEventArgs e)
         {
             if (e.ViewModel == this)
                 return;

@@ -20,7 +20,7 @@ namespace GalmeLio.ViewModels.Login
     public partial class SelectShuttleViewModel : BaseViewModel
     {
         #region FIELDS
-        private bool isChekinInProcess = false;
+        private bool isCheckinInProcess = false;
         private readonly IAuthService authService;
         private readonly IBeaconService beaconService;
         private readonly IUserSettings userSettings;
@@ -30,9 +30,9 @@ namespace GalmeLio.ViewModels.Login
         private bool _isManualInput;
         private bool _isScannerEnabled;
         private bool _torchEnabled;
-        private IMvxCommand _switchFlashlightommand;
+        private IMvxCommand _switchFlashlightCommand;
         private IMvxCommand _switchToManualCommand;
-        private IMvxCommand _ChangeUserCommand;
+        private IMvxCommand _changeUserCommand;
         private IMvxCommand _scanResultCommand;
         private Xamarin.Forms.Command _logoutCommand;
         #endregion
@@ -69,8 +69,8 @@ namespace GalmeLio.ViewModels.Login
             set { SetProperty(ref _torchEnabled, value); }
         }
 
-        public IMvxCommand SwitchFlashlightCommand => _switchFlashlightommand ??
-            (_switchFlashlightommand = new MvxCommand(async () =>
+        public IMvxCommand SwitchFlashlightCommand => _switchFlashlightCommand ??
+            (_switchFlashlightCommand = new MvxCommand(async () =>
             {
                 TorchEnabled = !TorchEnabled;
             }));
@@ -78,14 +78,14 @@ namespace GalmeLio.ViewModels.Login
         public IMvxCommand SwitchToManualCommand => _switchToManualCommand ??
             (_switchToManualCommand = new MvxCommand(async () => await Navigation.Navigate<ManualCheckinViewModel>()));
 
-        public IMvxCommand ChangeUserCommand => _ChangeUserCommand ??
-            (_ChangeUserCommand = new MvxCommand(async () =>
+        public IMvxCommand ChangeUserCommand => _changeUserCommand ??
+            (_changeUserCommand = new MvxCommand(async () =>
             {
                 await Dialog.ShowDialogAsync(null, Core.Resources.Localization.LogOutQuestion, Core.Resources.Localization.LogOut, async () => await LogOutAsync(), null, () => { });
             }));
 
         public IMvxCommand ScanResultCommand => _scanResultCommand ??
-            (_scanResultCommand = new MvxCommand<Barcode>(async barCode => await HandleScanResult(barCode.Result), arg => !isChekinInProcess));
+            (_scanResultCommand = new MvxCommand<Barcode>(async barCode => await HandleScanResult(barCode.Result), arg => !isCheckinInProcess));
 
         public string UserName { get; set; }
 
@@ -128,7 +128,7 @@ namespace GalmeLio.ViewModels.Login
         }
         public override Task Initialize()
         {
-            Navigation.WillNavigate += CloseFlyoutOnAppearing;
+            Navigation.WillNavigate += OnWillNavigate;
             return base.Initialize();
         }
         public override void ViewDisappearing()
@@ -142,10 +142,10 @@ namespace GalmeLio.ViewModels.Login
         #region METHODS
         private async Task HandleScanResult(string scanResult)
         {
-            isChekinInProcess = true;
+            isCheckinInProcess = true;
             ScanResultCommand.RaiseCanExecuteChanged();
             await CheckInAsync(scanResult);
-            isChekinInProcess = false;
+            isCheckinInProcess = false;
             ScanResultCommand.RaiseCanExecuteChanged();
         }
 
@@ -205,7 +205,7 @@ namespace GalmeLio.ViewModels.Login
                     Preferences.Set("isCameraPermissionRequested", true);
                 }
 
-                var viewModel = new Core.Settings.Application.Platform.Abstraction.FullScreenDialogData(
+                var dialogData = new Core.Settings.Application.Platform.Abstraction.FullScreenDialogData(
                     "Problem_camera",
                     Localization.EnableСameraAlert,
                     Localization.EnableСamera,
@@ -213,7 +213,7 @@ namespace GalmeLio.ViewModels.Login
                     Localization.ContinueWithoutCamera,
                     async () => { await Dialog.PopFullScreenDialog("Problem_camera"); SwitchToManualCommand.Execute(); });
                 if (!PermissionGranted)
-                    await Dialog.ShowFullScreenDialog(viewModel, false);
+                    await Dialog.ShowFullScreenDialog(dialogData, false);
                 else
                     await Dialog.PopFullScreenDialog("Problem_camera");
             }

@@ -146,15 +146,15 @@ namespace GalmeLio.ViewModels.OnTrip
 
         public override async Task Initialize()
         {
-            var tripDetails = await onTripService.GetCurrentStopInfoAsync();
-            TripDetails = (await tripService.GetTripDetailsAsync(tripDetails.TripId.ToString())).Data ?? TripDetails;
-            Stop = tripDetails.Stop;
+            var transitInfo = await onTripService.GetCurrentStopInfoAsync();
+            TripDetails = (await tripService.GetTripDetailsAsync(transitInfo.TripId.ToString())).Data ?? TripDetails;
+            Stop = transitInfo.Stop;
             Markers = TripDetails.Stops?.Keys.ToList().Select(t => StopToPin(TripDetails.Stops[t])).ToList();
             Booking = new Booking
             {
-                AdultCount = tripDetails.Bookings.Sum(b => b.AdultCount),
-                InfantCount = tripDetails.Bookings.Sum(b => b.InfantCount),
-                ExtraPlaceCount = tripDetails.Bookings.Sum(b => b.ExtraPlaceCount)
+                AdultCount = transitInfo.Bookings.Sum(b => b.AdultCount),
+                InfantCount = transitInfo.Bookings.Sum(b => b.InfantCount),
+                ExtraPlaceCount = transitInfo.Bookings.Sum(b => b.ExtraPlaceCount)
             };
             CommentsCount = TripDetails.Bookings?.Count(b => !string.IsNullOrEmpty(b.BookingComment)) ?? 0;
         }

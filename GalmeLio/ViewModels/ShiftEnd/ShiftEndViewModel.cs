@@ -60,9 +60,9 @@ namespace GalmeLio.ViewModels.ShiftEnd
 
 		public IMvxCommand AbortShiftEndCommand => _abortShiftEndCommand ?? (_abortShiftEndCommand = new MvxCommand(() => SingleExecute(() => Dialog.ShowDialogAsync(Localization.Warning, Localization.ReturnToTripsConfirmation, null, () => AbortShiftEndAsync(), null, () => { }))));
 
-		private IMvxCommand _openWazeCommand;
+		private IMvxCommand _selectNavigatorCommand;
 
-		public IMvxCommand OpenWazeCommand => _openWazeCommand ?? (_openWazeCommand = new MvxCommand(OpenWaze));
+		public IMvxCommand SelectNavigatorCommand => _selectNavigatorCommand ?? (_selectNavigatorCommand = new MvxCommand(SelectNavigator));
 
 		public override async void Prepare(PartnerBasesLocation parameter)
 		{
@@ -131,7 +131,7 @@ namespace GalmeLio.ViewModels.ShiftEnd
 				await Dialog.ShowDialogAsync(string.Empty, Localization.NoConnection, Localization.TryAgain, () => AbortShiftEndAsync(), null, () => { });
 		}
 
-		private void OpenWaze()
+		private void SelectNavigator()
 		{
 			Dialog.ShowActionSheetAsync("", "Chose your navigator", new List<DialogOption>
 			{

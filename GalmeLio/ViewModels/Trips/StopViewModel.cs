@@ -129,12 +129,12 @@ namespace GalmeLio.ViewModels.Trips
         public IMvxAsyncCommand<Booking> OpenBookingInfoCommand =>
             openBookingInfoCommand ?? (openBookingInfoCommand = new MvxAsyncCommand<Booking>(OpenBookingInfo));
 
-        async Task OpenBookingInfo(Booking id)
+        async Task OpenBookingInfo(Booking booking)
         {
             await Navigation.Navigate<TicketInfoViewModel, TicketInfoParameter, object>(new TicketInfoParameter 
             {
                 TripDetails=TripDetails,
-                Booking = id
+                Booking = booking
             });
         }
 

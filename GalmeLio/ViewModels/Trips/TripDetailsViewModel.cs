@@ -48,12 +48,12 @@ namespace GalmeLio.ViewModels.Trips
             set => SetProperty(ref _tripDetails, value);
         }
 
-        private bool _startIsAllow;
+        private bool _isStartAllowed;
 
-        public bool StartIsAllow
+        public bool IsStartAllowed
         {
-            get => _startIsAllow;
-            set => SetProperty(ref _startIsAllow, value);
+            get => _isStartAllowed;
+            set => SetProperty(ref _isStartAllowed, value);
         }
 
         private VehiclePeriod _vehiclePeriod;
@@ -161,7 +161,7 @@ namespace GalmeLio.ViewModels.Trips
         {
             if (VehiclePeriod != null)
             {
-                StartIsAllow = LeftTime.TotalMinutes < _userSetting.TripStartRestrictionTime
+                IsStartAllowed = LeftTime.TotalMinutes < _userSetting.TripStartRestrictionTime
                     && VehiclePeriod.State == PeriodStatus.ShiftStarted;
             }
         }

@@ -1,6 +1,6 @@
 using System;
 
-namespace GalmeLio.Extenssions
+namespace GalmeLio.Extensions
 {
     public interface IBackNavigationListener
     {

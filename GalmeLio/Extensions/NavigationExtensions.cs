@@ -6,9 +6,9 @@ using MvvmCross.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
-namespace GalmeLio.Extenssions
+namespace GalmeLio.Extensions
 {
-    public static class NavigationExtenssion
+    public static class NavigationExtensions
     {
         public static async Task PopToRootAsync(this IMvxNavigationService navigationService, Type fromViewModelType, object data = null)
         {
