@@ -20,7 +20,7 @@ namespace GalmeLio.Core.Services.Handlers
         public async Task<UnitSyncingStatus> HandleUnitAsync(IUnitData data)
         {
             var request = data as ArriveToBaseRequest;
-            var result = await networkService.ReportArriveToBaseAsync(data as ArriveToBaseRequest);
+            var result = await networkService.ReportArriveToBaseAsync(request);
             if (result.IsSuccessful)
             {
                 return UnitSyncingStatus.Successful;

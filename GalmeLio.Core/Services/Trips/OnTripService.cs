@@ -293,9 +293,8 @@ namespace GalmeLio.Core.Services.Trips
             
             if (transitInfo == null)
             {
-                var detail = (await detailsStorage.GetAllAsync())?.FirstOrDefault(t =>
+                var activeTrip = (await detailsStorage.GetAllAsync())?.FirstOrDefault(t =>
                     t.TripStatus == TripCompletionStatus.InProcess);
-                var activeTrip = detail;
 
                 if (activeTrip != null)
                 {
