@@ -37,7 +37,7 @@ namespace GalmeLio
         }
         public async Task<bool> HandleErrorAsync()
         {
-            var result = await userNetworkService.GetVehilceInfo();
+            var result = await userNetworkService.GetVehicleInfo();
             if (result.Status == NetworkReponseStatus.NoConnection)
                 return false;
             if (result.Status == NetworkReponseStatus.Success && result.Data?.Status == VehicleStatus.DriverAssigned)

@@ -7,7 +7,7 @@ namespace GalmeLio.Core.Network
 {
     public interface IBeaconNetworkService
     {
-        Task<IResult<object, ErrorNetworkResponse>> SendLastKnownLocationAsync(GeoPoint locations);
+        Task<IResult<object, ErrorNetworkResponse>> SendLastKnownLocationAsync(GeoPoint location);
 
         Task<IResult<object, ErrorNetworkResponse>> SendRoutePointsAsync(List<GeoPoint> locations, string tripId);
     }

@@ -40,6 +40,6 @@ namespace GalmeLio.Core.Constants.Analytics
         public const string StartTripFromDetails_F = "StartTripFromDetails_F";
         public const string StartTripFromDetails_S = "StartTripFromDetails_S";
         public const string ToBackground = "ToBackground";
-        public const string WithouBooking = "WithouBooking";
+        public const string WithoutBooking = "WithouBooking";
     }
 }

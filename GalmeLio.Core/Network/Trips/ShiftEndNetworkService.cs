@@ -19,12 +19,12 @@ namespace GalmeLio.Core.Network.Trips
 
         public async Task<IResult<object, ErrorNetworkResponse>> ReportArriveToBaseAsync(ArriveToBaseRequest request)
         {
-            var shiftEndLocationRequest = new RestRequest("/d2g-driver/api/v1/vehicle/arrive-to-base", Method.Patch)
+            var arriveToBaseRequest = new RestRequest("/d2g-driver/api/v1/vehicle/arrive-to-base", Method.Patch)
                 .AddJsonBody(request);
 
-            var shiftEndLocationResponse = await baseNetwork.ExecuteHttpAsync<object, ErrorNetworkResponse>(shiftEndLocationRequest);
+            var arriveToBaseResponse = await baseNetwork.ExecuteHttpAsync<object, ErrorNetworkResponse>(arriveToBaseRequest);
 
-            return shiftEndLocationResponse;
+            return arriveToBaseResponse;
         }
 
         public async Task<IResult<object, ErrorNetworkResponse>> ReportShiftEndAsync(ShiftEndRequest request)

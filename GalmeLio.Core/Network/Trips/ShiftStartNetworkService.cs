@@ -18,12 +18,12 @@ namespace GalmeLio.Core.Network.Trips
 
         public async Task<IResult<object, ErrorNetworkResponse>> ShiftStartAsync(ShiftStartRequest request)
         {
-            var shiftEndLocationRequest = new RestRequest("/d2g-driver/api/v1/vehicle/start-shift", Method.Patch)
+            var shiftStartRequest = new RestRequest("/d2g-driver/api/v1/vehicle/start-shift", Method.Patch)
                 .AddJsonBody(request);
 
-            var shiftEndLocationResponse = await baseNetwork.ExecuteHttpAsync<object, ErrorNetworkResponse>(shiftEndLocationRequest);
+            var shiftStartResponse = await baseNetwork.ExecuteHttpAsync<object, ErrorNetworkResponse>(shiftStartRequest);
 
-            return shiftEndLocationResponse;
+            return shiftStartResponse;
         }
     }
 }

@@ -41,9 +41,9 @@ namespace GalmeLio.Core.Network.Trips
                 loadDetailsTasks.Add(Task.Run(() => baseNetwork.ExecuteHttpAsync<TripDetails, ErrorNetworkResponse>(tripDetailsRequest)));
             }
 
-            var tripDetail = await Task.WhenAll(loadDetailsTasks);
+            var tripDetailsResults = await Task.WhenAll(loadDetailsTasks);
 
-            return tripDetail.ToList();
+            return tripDetailsResults.ToList();
         }
 
         public async Task<IResult<TripDetailsSearch, ErrorNetworkResponse>> SearchAsync(SearchRequest searchRequest)

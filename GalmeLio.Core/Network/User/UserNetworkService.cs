@@ -27,7 +27,7 @@ namespace GalmeLio.Core.Network.User
             return response;
         }
 
-        public async Task<IResult<CheckInInfo, ErrorNetworkResponse>> GetVehilceInfo()
+        public async Task<IResult<CheckInInfo, ErrorNetworkResponse>> GetVehicleInfo()
         {
             var request = new RestRequest("/d2g-driver/api/v1/vehicle/", Method.Get);
             var response = await baseNetworkService.ExecuteHttpAsync<CheckInInfo, ErrorNetworkResponse>(request);

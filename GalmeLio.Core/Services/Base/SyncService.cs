@@ -50,7 +50,7 @@ namespace GalmeLio.Core.Services.Base
         private IDisposable retrySubscription = null;
         private Dictionary<string, IDisposable> timeLimitedUnits = new Dictionary<string, IDisposable>();
 
-        private int failedAtteps = 0;
+        private int failedAttempts = 0;
 
         public SyncService(
             IStorage<SyncUnit> storage,
@@ -60,7 +60,7 @@ namespace GalmeLio.Core.Services.Base
             CurrentLocationHandler currentLocationHandler,
             RoutePointsHandler routePointsHandler,
             ShiftEndRequestHandler shiftEndRequestHandler,
-            ArriveToBaseRequestHandler shiftEndLocationRequestHandler,
+            ArriveToBaseRequestHandler arriveToBaseRequestHandler,
             ShiftStartRequestHandler shiftStartRequestHandler,
             ISyncErrorHandler errorHandler)
         {
@@ -72,7 +72,7 @@ namespace GalmeLio.Core.Services.Base
             unitHandlers.Add(typeof(RouteSegmentRequest), routePointsHandler);
             unitHandlers.Add(typeof(CurrentLocationRequest), currentLocationHandler);
             unitHandlers.Add(typeof(ShiftEndRequest), shiftEndRequestHandler);
-            unitHandlers.Add(typeof(ArriveToBaseRequest), shiftEndLocationRequestHandler);
+            unitHandlers.Add(typeof(ArriveToBaseRequest), arriveToBaseRequestHandler);
             unitHandlers.Add(typeof(ShiftStartRequest), shiftStartRequestHandler);
 
             ErrorHandler = errorHandler;
@@ -156,12 +156,12 @@ namespace GalmeLio.Core.Services.Base
                         await storage.Remove(syncUnit);
                         syncUnits.Remove(syncUnit);
                         isErrorHandled = null;
-                        failedAtteps = 0;
+                        failedAttempts = 0;
                         if (syncUnit.ExpirationTime != null && timeLimitedUnits.TryGetValue(syncUnit.Id, out IDisposable expirationSubscription)) expirationSubscription.Dispose();
                         break;
 
                     case UnitSyncingStatus.Unsuccessfully:
-                        if (Connectivity.NetworkAccess == NetworkAccess.Internet && ++failedAtteps < 3) break;
+                        if (Connectivity.NetworkAccess == NetworkAccess.Internet && ++failedAttempts < 3) break;
 
                         return AnnounceQueueConnectivityBlocked();
 
@@ -169,7 +169,7 @@ namespace GalmeLio.Core.Services.Base
                         if (syncUnit.IsRequired)
                         {
                             isErrorHandled = await ErrorHandler.HandleErrorAsync();
-                            failedAtteps++;
+                            failedAttempts++;
 
                             if (isErrorHandled == true)
                             {
@@ -179,9 +179,9 @@ namespace GalmeLio.Core.Services.Base
                             }
                             else Crashes.TrackError(new InvalidOperationException("SyncService"), new Dictionary<string, string>() { { "data", JsonConvert.SerializeObject(syncUnit) } });
 
-                            if (failedAtteps >= 3)
+                            if (failedAttempts >= 3)
                             {
-                                failedAtteps = 0;
+                                failedAttempts = 0;
                                 return AnnounceQueueBlocked();
                             }
                         }
@@ -205,7 +205,7 @@ namespace GalmeLio.Core.Services.Base
             if (isForceRun || retrySubscription == null) if (_syncTask == null || _syncTask.Status == TaskStatus.Canceled || _syncTask.Status == TaskStatus.RanToCompletion || _syncTask.Status == TaskStatus.Faulted)
                 {
                     _syncTask = SynchronizeAsync();
-                    failedAtteps = 0;
+                    failedAttempts = 0;
                 }
         }
 

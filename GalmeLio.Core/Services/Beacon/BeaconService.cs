@@ -42,7 +42,7 @@ namespace GalmeLio.Core.Services.Beacon
         public BeaconService(ILocationService locationService, IStorage<GeoPoint> storage, IOnTripService onTripService, ISyncService syncService, IUserSettings userSettings )
         {
             this.locationService = locationService;
-            locationService.OnLocationChanged += HandleNewLocationAsync;
+            locationService.OnLocationChanged += HandleNewLocation;
             this.storage = storage;
             this.onTripService = onTripService;
             this.syncService = syncService;
@@ -95,7 +95,7 @@ namespace GalmeLio.Core.Services.Beacon
             return new Point(lastKnownLocation.Latitude, lastKnownLocation.Longitude);
         }
 
-        private void HandleNewLocationAsync(GeoPoint location)
+        private void HandleNewLocation(GeoPoint location)
         {
             var point = new Point(location.Latitude, location.Longitude);
 
@@ -165,7 +165,7 @@ namespace GalmeLio.Core.Services.Beacon
         private void OnTripTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             SendCurrentLocation();
-            SendRoutePoinsAsync().Forget();
+            SendRoutePointsAsync().Forget();
         }
 
         private void OutOfTripTimer_Elapsed(object sender, ElapsedEventArgs e)
@@ -173,7 +173,7 @@ namespace GalmeLio.Core.Services.Beacon
             SendCurrentLocation();
         }
 
-        private async Task SendRoutePoinsAsync()
+        private async Task SendRoutePointsAsync()
         {
             IList<GeoPoint> points = await storage.GetAllAsync();
 

@@ -54,12 +54,12 @@ namespace GalmeLio.Core.Services.Trips
 
         public Task<PartnerBasesLocation> GetSelectedBaseAsync()
         {
-            string xml = Preferences.Get("shiftEndTrip", null);
-            PartnerBasesLocation basesLocation = xml != null ? JsonConvert.DeserializeObject<PartnerBasesLocation>(xml) : null;
+            string json = Preferences.Get("shiftEndTrip", null);
+            PartnerBasesLocation basesLocation = json != null ? JsonConvert.DeserializeObject<PartnerBasesLocation>(json) : null;
             return Task.FromResult(basesLocation);
         }
 
-        public async Task<IResult<object, ErrorServiceResponse>> ReportArriveToBasenAsync()
+        public async Task<IResult<object, ErrorServiceResponse>> ReportArriveToBaseAsync()
         {
             Point currentLocation = beaconService.GetLastLocation();
             var checkinInfo = (await checkInInfoStorage.GetAllAsync()).First();

@@ -132,7 +132,7 @@ namespace GalmeLio.Core.Services.Trips
 
         public async Task<IResult<VehiclePeriod, ErrorServiceResponse>> FetchPeriodAsync()
         {
-            var updatedCheckInInfoResponse = await userNetworkService.GetVehilceInfo();
+            var updatedCheckInInfoResponse = await userNetworkService.GetVehicleInfo();
             if (updatedCheckInInfoResponse.IsSuccessful)
             {
                 var updatedCheckInInfo = updatedCheckInInfoResponse.Data;

@@ -13,7 +13,7 @@ namespace GalmeLio.Core.Settings.Base
     using System.Threading.Tasks;
     public class Storage<T> : BaseStorage, IStorage<T> where T : class, IStorageItem
     {
-        private readonly string IsStorageInitialized = $"{typeof(T).Name}_is_initialized";
+        private readonly string IsStorageInitializedKey = $"{typeof(T).Name}_is_initialized";
         private Dictionary<string, BehaviorSubject<T>> Subjects = new Dictionary<string, BehaviorSubject<T>>();
         private BehaviorSubject<List<T>> AllEntitiesSubject;
         private readonly SemaphoreSlim synchronizer = new SemaphoreSlim(1, 1);
@@ -181,22 +181,22 @@ namespace GalmeLio.Core.Settings.Base
         public async Task ResetStorageAsync()
         {
             await Storage.InvalidateAllObjects<T>();
-            await Storage.Invalidate(IsStorageInitialized);
+            await Storage.Invalidate(IsStorageInitializedKey);
             AllEntitiesSubject?.OnNext(null);
         }
 
 
         private async Task SetAddOperationPerformedAsync(bool isPerformed)
         {
-            await Storage.InsertObject(IsStorageInitialized, isPerformed);
+            await Storage.InsertObject(IsStorageInitializedKey, isPerformed);
         }
 
         private async Task<bool> IsStorageInitializedAsync()
         {
-            var tt = await Storage.GetAllKeys();
-            if (tt.FirstOrDefault(t => t == IsStorageInitialized) != null)
+            var keys = await Storage.GetAllKeys();
+            if (keys.FirstOrDefault(t => t == IsStorageInitializedKey) != null)
             {
-                return await Storage.GetObject<bool>(IsStorageInitialized);
+                return await Storage.GetObject<bool>(IsStorageInitializedKey);
             }
             return false;
         }

@@ -74,9 +74,9 @@ namespace GalmeLio.Core.Settings.Network
                 var httpUrl = request.ToUrlString();
                 var httpRequest = new HttpRequestMessage(httpMethod, httpUrl);
 
-                var cacheHeader = request.Parameters.FirstOrDefault(p => p.Name == "Idempotency-Key");
-                if (cacheHeader != null && cacheHeader.Type == ParameterType.HttpHeader)
-                    httpRequest.Headers.Add("Idempotency-Key", cacheHeader.Value.ToString());
+                var idempotencyKeyHeader = request.Parameters.FirstOrDefault(p => p.Name == "Idempotency-Key");
+                if (idempotencyKeyHeader != null && idempotencyKeyHeader.Type == ParameterType.HttpHeader)
+                    httpRequest.Headers.Add("Idempotency-Key", idempotencyKeyHeader.Value.ToString());
 
                 var body = request.Parameters.FirstOrDefault(p => p.Type == ParameterType.RequestBody)?.Value;
                 if (body != null)

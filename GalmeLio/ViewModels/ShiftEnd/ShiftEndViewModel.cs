@@ -102,7 +102,7 @@ namespace GalmeLio.ViewModels.ShiftEnd
 				var checkInInfo = await authService.GetCheckInAsync();
 				if (checkInInfo.CurrentVehiclePeriod.State == PeriodStatus.ReturnToBase)
 				{
-					var arriveToBaseResult = await shiftEndService.ReportArriveToBasenAsync();
+					var arriveToBaseResult = await shiftEndService.ReportArriveToBaseAsync();
 					wasArrived = arriveToBaseResult.IsSuccessful;
 				}
 				else
@@ -123,7 +123,7 @@ namespace GalmeLio.ViewModels.ShiftEnd
 
 		private async Task AbortShiftEndAsync()
 		{
-			await shiftEndService.ReportArriveToBasenAsync();
+			await shiftEndService.ReportArriveToBaseAsync();
 			var syncResult = await syncService.SynchronizationTask;
 			if(syncResult == SyncService.Status.Empty)
 				await Navigation.Navigate<AllTripsViewModel>();

@@ -160,7 +160,7 @@ namespace GalmeLio.ViewModels.Trips
             {
                 if (t.BookingStatus != BookingStatus.Boarded)
                 {
-                    Analytics.TrackEvent(Events.WithouBooking);
+                    Analytics.TrackEvent(Events.WithoutBooking);
                     t.BookingStatus = BookingStatus.NoShow;
                     var tripBooking = TripDetails.Bookings.FirstOrDefault(k => k.BookingId == t.BookingId);
                     if (tripBooking!= null)

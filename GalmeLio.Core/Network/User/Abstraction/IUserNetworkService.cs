@@ -8,7 +8,7 @@ namespace GalmeLio.Core.Network.User.Abstraction
     {
         Task<IResult<DriverProfile, ErrorNetworkResponse>> GetDriverProfile();
 
-        Task<IResult<CheckInInfo, ErrorNetworkResponse>> GetVehilceInfo();
+        Task<IResult<CheckInInfo, ErrorNetworkResponse>> GetVehicleInfo();
 
         Task<IResult<OpsZoneInfo, ErrorNetworkResponse>> GetOpsZoneInfo();
     }

@@ -13,7 +13,7 @@ namespace GalmeLio.Core.Services.Trips.Abstraction
 
         Task<IResult<object,ErrorServiceResponse>> ReportShiftEndAsync(string baseId);
 
-        Task<IResult<object, ErrorServiceResponse>> ReportArriveToBasenAsync();
+        Task<IResult<object, ErrorServiceResponse>> ReportArriveToBaseAsync();
 
         Task SetStartBaseAsync(PartnerBasesLocation @base);
 

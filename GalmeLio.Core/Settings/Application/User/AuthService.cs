@@ -90,7 +90,7 @@ namespace GalmeLio.Core.Settings.Application.User
                                     result = Models.Network.Result<object, ErrorServiceResponse>.BadRequest(new ErrorServiceResponse() {
                                         ErrorMessage = message
                                     });
-                                else if (authResponse.ErrorData.ErrorCode == "LOGIN_FAILED_SOFTWARE_VERSION_IS_OUTDATED" || authResponse.ErrorData.ErrorCode == "LOGIN_FAILED_INVALID_VERSION_FORMAT")
+                                else if (authResponse.ErrorData.ErrorCode == AuthResponseCodesConstants.VersionIsOutdated || authResponse.ErrorData.ErrorCode == AuthResponseCodesConstants.InvalidVersionFormat)
                                     result = Models.Network.Result<object, ErrorServiceResponse>.BadRequest(new ErrorServiceResponse() {
                                         ErrorMessage = authResponse.ErrorData.Message,
                                         ErrorCode = authResponse.ErrorData.ErrorCode
@@ -159,8 +159,8 @@ namespace GalmeLio.Core.Settings.Application.User
         public async Task<IResult<CheckInInfo, ErrorServiceResponse>> ShuttleCheckInAsync(string licensePlate)
         {
             IResult<CheckInInfo, ErrorServiceResponse> result = null;
-            var allCheckInResult = (await storage.GetAllAsync())?.FirstOrDefault();
-            if(allCheckInResult is null)
+            var storedCheckIn = (await storage.GetAllAsync())?.FirstOrDefault();
+            if(storedCheckIn is null)
             {
                 CheckInInfo checkInInfo;
                 IResult<CheckInInfo, ErrorNetworkResponse> checkInResponse = await authNetworkService.LicensePlateCheckInAsync(licensePlate);

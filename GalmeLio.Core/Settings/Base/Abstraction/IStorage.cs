@@ -24,7 +24,7 @@ namespace GalmeLio.Core.Settings.Base.Abstraction
 
         Task AddSilentlyAsync(T entity);
 
-        Task AddEntitiesAsync(IList<T> assignments);
+        Task AddEntitiesAsync(IList<T> entities);
 
         Task ResetStorageAsync();
 
